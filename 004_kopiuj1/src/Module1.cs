@@ -12,7 +12,7 @@ namespace kopiuj1
         /// apartment.
         /// </summary>
         [STAThread]
-        public static void main()
+        public static void Main()
         {
             // Dir returns the first matching file name, or an empty string when nothing matches.
             // So an empty folder is treated the same as a missing one, and the code goes on to try

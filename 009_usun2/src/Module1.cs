@@ -8,7 +8,7 @@ namespace usun2
     internal sealed class Module1
     {
         [STAThread()]
-        public static void main()
+        public static void Main()
         {
             string a;
             // Dir returns an empty string when the folder is missing or holds no normal files, so
