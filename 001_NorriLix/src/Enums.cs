@@ -22,6 +22,7 @@ namespace NorriLix
     public enum LicenseType
     {
         ServerLicence,
-        DatabaseLicense
+        DatabaseLicense,
+        UserLicense
     };
 }

@@ -8,13 +8,8 @@ using System.Net.Mail;
 using Microsoft.Win32;
 using System.Net.Sockets;
 using System.Collections;
-using ADMS_XMLNameSpace;
-using AsmMNGconfigNameSpace;
-using VBNames;
-using vMod.Core1;
-using ASMUTILS;
-using DMS_V2.Classes;
 using System.CodeDom.Compiler;
+using NorriLix_Class = NorriLix.ArchiDMSNET_Class;
 
 namespace NorriLix
 {

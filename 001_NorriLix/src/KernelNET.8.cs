@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
+using NorriLix_Class = NorriLix.ArchiDMSNET_Class;
 
 namespace NorriLix
 {

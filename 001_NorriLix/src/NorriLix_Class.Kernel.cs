@@ -7,6 +7,7 @@ using System.Drawing.Printing;
 using System.Linq;
 
 using System.Linq.Expressions;
+using NorriLix_Class = NorriLix.ArchiDMSNET_Class;
 
 namespace NorriLix
 {
@@ -14,11 +15,6 @@ namespace NorriLix
     {
         #region "Fields"
 
-        /// <summary>
-        /// A shared transaction that the history-print and inspect-print calls attach to myCommand.
-        /// The other methods leave whatever Transaction the command already holds.
-        /// </summary>
-        private SqlTransaction sqlTransaction;
 
         #endregion
 

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using NorriLix_Class = NorriLix.ArchiDMSNET_Class;
 
 namespace NorriLix
 {

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Collections;
 using ZenriRel;
-using NorriLix_Class;
+using static NorriLix.ArchiDMSNET_Class;
 
 namespace NorriLix
 {
