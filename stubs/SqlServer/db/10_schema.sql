@@ -1,0 +1,26 @@
+-- Tables of the stand-in's document database (SQLite). Column types follow SQL Server's,
+-- so that the stand-in sends them as the kernel reads them (uid as smallint, value as varbinary).
+
+-- SQL logins of the server; a login whose db_user is NULL has no database user and runs as guest
+CREATE TABLE logins (loginname varchar(128), password varchar(128), db_user varchar(128));
+CREATE TABLE sysusers (uid smallint, name varchar(128), isgroup bit);
+CREATE VIEW Vsysusers AS SELECT uid, name FROM sysusers WHERE isgroup = 0;
+CREATE VIEW Vsysusers_ALL AS SELECT uid, name, isgroup FROM sysusers;
+
+CREATE TABLE CXDB_licenses (id int, wersja varchar(20), wersja_net varchar(20), nazwa_pod varchar(50), number int, podmiot varchar(100), klucz varchar(10), klucz_net varchar(512), oddzial varchar(50));
+CREATE TABLE CXDBVolumes (SrvName varchar(128), SrvDir varchar(255), UNCPath varchar(255), byIIS smallint);
+CREATE TABLE CXDBGlobalSettings (prop_id int, value varbinary(64));
+CREATE TABLE CXDBLanguages (language_id int, name varchar(50), shortName varchar(10));
+CREATE TABLE CXDBUsersGroups (User_ID int, UserAppPrivs int, EmailPwd varchar(10), NumIlZD int);
+CREATE TABLE CXDBUserFunctions (User_ID int, ID_Function int, State int);
+CREATE TABLE CXDBDocSettings (MaxDocLength int);
+CREATE TABLE CXDBImages (ID varchar(50), GroupName varchar(50), Image varbinary);
+CREATE TABLE CXDBStartupLog (User_ID int, StartedAt datetime);
+
+CREATE TABLE cxdbDocuments (Object_ID int, Name varchar(64), Title varchar(255), Path varchar(255), Revision varchar(8), Status int, CreatedBy int, CreatedAt datetime, Description text);
+CREATE TABLE CXDBAttribs (Attrib_ID int, Name varchar(64), Type int);
+CREATE TABLE CXDBDocAttribs (Object_ID int, Attrib_ID int, Value varchar(255));
+CREATE TABLE CXDBDictEntries (dic_ID int, Attrib_ID int, Value varchar(255), GrupTile varchar(64), Language_id int, Parent_id int, description varchar(255));
+
+-- dictionaries of the mine's drawing tools (spMJZ_*)
+CREATE TABLE MJZ_DictEntries (name varchar(64), paleta varchar(64), zaklad_nazwa varchar(64), poklad varchar(64), ignoruj varchar(16));

@@ -1,0 +1,33 @@
+-- Sample rows of the stand-in's document database.
+INSERT INTO logins VALUES ('jkowalski', 'Haslo123!', 'jkowalski'), ('anowak', 'Tajne456', 'anowak'),
+  ('adms_slowniki', 'Slowniki2024', 'adms_slowniki'), ('adms_log', '<password>', 'adms_log'), ('gosc', 'Gosc789', NULL);
+INSERT INTO sysusers VALUES (1, 'dbo', 0), (5, 'jkowalski', 0), (6, 'anowak', 0), (7, 'adms_slowniki', 0), (8, 'adms_log', 0), (16384, 'db_owner', 1);
+
+INSERT INTO CXDB_licenses VALUES (1, '5.2', '5.2.1', 'ADMS klient', 10, 'KWK Przykładowa S.A.', '', '', 'Ruch Zofia');
+INSERT INTO CXDBVolumes VALUES ('ARCHIWUM01', 'D:\ADMS\Wolumen1', '\\ARCHIWUM01\Wolumen1', 1);
+-- 5: document count (2 bytes), 10/25: link types, 15: phases, 30: language inserting, 35: default revision,
+-- 40: structure extension, 45: history flags, 55: e-mail, 60: SMTP server, 65/70: SMTP account
+INSERT INTO CXDBGlobalSettings VALUES (5, x'012C'), (10, x'01'), (15, CAST('''Robocza,Do zatwierdzenia,Zatwierdzona''' AS BLOB)),
+  (25, x'FF'), (30, x'01'), (35, CAST('''00''' AS BLOB)), (40, CAST('''pdf''' AS BLOB)), (45, x'010100'),
+  (55, CAST('''adms@kopalnia.example''' AS BLOB)), (60, CAST('''smtp.kopalnia.example''' AS BLOB)), (65, CAST('''adms''' AS BLOB)), (70, CAST('''''' AS BLOB));
+INSERT INTO CXDBLanguages VALUES (0, 'polski', 'PL'), (1, 'English', 'EN');
+INSERT INTO CXDBUsersGroups VALUES (5, 31, 'C', 3), (6, 40, 'B', 1), (7, 1, NULL, 0), (8, 1, NULL, 0);
+INSERT INTO CXDBUserFunctions VALUES (5, 2, 1), (5, 3, 1), (5, 5, 0), (5, 6, 1), (5, 7, 1), (5, 21, 1), (5, 101, 1), (5, 201, 0),
+  (6, 2, 1), (6, 3, 0);
+INSERT INTO CXDBDocSettings VALUES (64);
+INSERT INTO CXDBImages VALUES ('101', 'Mapy', x'424d460000000000000036000000280000000200000002000000010018000000000010000000130b0000130b0000000000000000000000800000800000000080000080000000');
+
+INSERT INTO cxdbDocuments VALUES
+  (1001, 'MP-ZOF-401-001', 'Mapa pokładu 401', '\ZOF\Mapy pokładowe', '00', 1, 5, '2024-03-05 10:15:00', 'Mapa wyrobisk pokładu 401'),
+  (1002, 'MP-BOR-900-001', 'Mapa poziomu 900', '\BOR\Mapy poziomów', '01', 1, 6, '2024-05-20 08:00:00', 'Mapa sytuacyjna poziomu 900');
+INSERT INTO CXDBAttribs VALUES (213, 'Pokład/Poziom', 2), (208, 'Pokład/Poziom BOR', 2), (300, 'SKALA', 0), (301, 'Rodzaj mapy', 2);
+INSERT INTO CXDBDocAttribs VALUES (1001, 213, '401'), (1001, 300, '1:2000'),
+  (1002, 208, 'poz. 900'), (1002, 300, '1:1000'), (1002, 301, 'sytuacyjna');
+INSERT INTO CXDBDictEntries VALUES
+  (1, 213, '401', 'poklad', 0, 0, 'pokład 401'), (2, 213, '403', 'poklad', 0, 0, 'pokład 403'), (3, 213, '405', 'poklad', 0, 0, 'pokład 405'),
+  (4, 213, 'poz. 600', 'poziom', 0, 0, 'poziom 600'), (5, 213, 'poz. 750', 'poziom', 0, 0, 'poziom 750'),
+  (6, 208, '510', 'poklad', 0, 0, 'pokład 510'), (7, 208, '512', 'poklad', 0, 0, 'pokład 512'), (8, 208, 'poz. 900', 'poziom', 0, 0, 'poziom 900'),
+  (9, 301, 'sytuacyjna', '', 0, 0, 'mapa sytuacyjna'), (10, 301, 'wysokościowa', '', 0, 0, 'mapa wysokościowa');
+
+INSERT INTO MJZ_DictEntries VALUES ('Ściana 401/1', 'sciany', 'ZOF', '401', 'N'), ('Ściana 401/2', 'sciany', 'ZOF', '401', 'N'),
+  ('Ściana 403/1', 'sciany', 'ZOF', '403', 'N'), ('Chodnik B-12', 'chodniki', 'ZOF', '401', 'T'), ('Ściana 510/1', 'sciany', 'BOR', '510', 'N');

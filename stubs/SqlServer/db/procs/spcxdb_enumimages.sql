@@ -1,0 +1,1 @@
+SELECT ID, GroupName, Image FROM CXDBImages ORDER BY ID;

@@ -1,0 +1,1 @@
+SELECT prop_id, value FROM CXDBGlobalSettings ORDER BY prop_id;

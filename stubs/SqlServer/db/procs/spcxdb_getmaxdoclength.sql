@@ -1,0 +1,1 @@
+SELECT MaxDocLength FROM CXDBDocSettings;

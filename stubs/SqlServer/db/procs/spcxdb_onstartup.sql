@@ -1,0 +1,1 @@
+INSERT INTO CXDBStartupLog (User_ID, StartedAt) VALUES (@User_ID, datetime('now'));

@@ -1,0 +1,1 @@
+UPDATE MJZ_DictEntries SET ignoruj = @ignoruj WHERE name = @name;

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using NorriLix;
+using SqlServerStandIn;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The database stand-in on a free port for the whole run, and settings.xml of AdmsDictionaries pointing at it.</summary>
+    public sealed class DatabaseFixture : IDisposable
+    {
+        public readonly TdsServer Server = TdsServer.Start(0, Path.Combine(Run.Bin, "db"));
+        public string Address => "127.0.0.1," + Server.Port;
+        readonly string settings = Path.Combine(Run.Bin, "settings.xml");
+        readonly string shipped;
+
+        public DatabaseFixture()
+        {
+            shipped = File.ReadAllText(settings);
+            File.WriteAllText(settings, shipped.Replace("127.0.0.1,1433", Address));
+        }
+
+        /// <summary>Logs in through the facade as the programs do.</summary>
+        public ArchiDMSNET_Class Login(string user = "jkowalski", string password = "Haslo123!")
+        {
+            var facade = new ArchiDMSNET_Class();
+            string desc = "";
+            Assert.True(facade.Connect(ref desc, Address, "ADMS", user, password, false), desc);
+            return facade;
+        }
+
+        public void Dispose()
+        {
+            File.WriteAllText(settings, shipped);
+            Server.Stop();
+        }
+    }
+
+    [CollectionDefinition("database")]
+    public class DatabaseCollection : ICollectionFixture<DatabaseFixture> { }
+}
