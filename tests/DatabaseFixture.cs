@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using NorriLix;
 using SqlServerStandIn;
 using Xunit;
@@ -27,6 +31,33 @@ namespace Tests
             string desc = "";
             Assert.True(facade.Connect(ref desc, Address, "ADMS", user, password, false), desc);
             return facade;
+        }
+
+        /// <summary>Types into the login dialog, once it is open, and presses OK.</summary>
+        public Thread TypeLogin(string user, string password)
+        {
+            var typist = new Thread(() =>
+            {
+                var end = DateTime.Now.AddSeconds(30);
+                while (DateTime.Now < end)
+                {
+                    Thread.Sleep(100);
+                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is ZenriRel.frmLogin && f.IsHandleCreated);
+                    if (form == null) continue;
+                    form.Invoke(new Action(() =>
+                    {
+                        Control Field(string name) => (Control)typeof(ZenriRel.frmLogin).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                        Field("txtSerwer").Text = Address;
+                        Field("txtBaza").Text = "ADMS";
+                        Field("txtLogin").Text = user;
+                        Field("txtHaslo").Text = password;
+                        ((Button)Field("btnOk")).PerformClick();
+                    }));
+                    return;
+                }
+            }) { IsBackground = true };
+            typist.Start();
+            return typist;
         }
 
         public void Dispose()

@@ -79,27 +79,7 @@ namespace Tests
         public void LoginDialogTypedIntoConnects()
         {
             var facade = new ArchiDMSNET_Class();
-            var typist = new Thread(() =>
-            {
-                var end = DateTime.Now.AddSeconds(30);
-                while (DateTime.Now < end)
-                {
-                    Thread.Sleep(100);
-                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is ZenriRel.frmLogin && f.IsHandleCreated);
-                    if (form == null) continue;
-                    form.Invoke(new Action(() =>
-                    {
-                        Control Field(string name) => (Control)typeof(ZenriRel.frmLogin).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                        Field("txtSerwer").Text = db.Address;
-                        Field("txtBaza").Text = "ADMS";
-                        Field("txtLogin").Text = "anowak";
-                        Field("txtHaslo").Text = "Tajne456";
-                        ((Button)Field("btnOk")).PerformClick();
-                    }));
-                    return;
-                }
-            }) { IsBackground = true };
-            typist.Start();
+            var typist = db.TypeLogin("anowak", "Tajne456");
             facade.Login();
             typist.Join();
             Assert.Equal(ConnectionState.Open, facade.connectionState);

@@ -616,15 +616,16 @@ public static class ObjectToTypedValue
         if (enumerable_value != null)
         {
             ResultBuffer rb = new ResultBuffer();
-            AddToRB(rb, enumerable_value);
+            AddToRB(rb, (dynamic)enumerable_value);
             return rb;
         }
+        // Any other type without its own overload becomes 'value as string', which is null here.
         return Convert(value as string);
     }
 
     private static void AddToRB(ResultBuffer rb, object value)
     {
-        rb.Add(Convert(value));
+        rb.Add(Convert((dynamic)value));
     }
 
     /// <summary>
@@ -644,7 +645,7 @@ public static class ObjectToTypedValue
     /// </summary>
     private static void AddToRB(ResultBuffer rb, DictionaryEntry value)
     {
-        IEnumerable enumerable_value = value.Value as IEnumerable;
+        IEnumerable enumerable_value = value.Value is string ? null : value.Value as IEnumerable;
         if (enumerable_value == null)
         {
             rb.Add(new TypedValue((int)LispDataType.DottedPair));
@@ -669,7 +670,7 @@ public static class ObjectToTypedValue
         IDictionaryEnumerator enumerator = value.GetEnumerator();
         while (enumerator.MoveNext())
         {
-            AddToRB(rb, enumerator.Current);
+            AddToRB(rb, enumerator.Entry);
         }
         rb.Add(new TypedValue((int)LispDataType.ListEnd));
     }

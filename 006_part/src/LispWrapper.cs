@@ -9,7 +9,6 @@ using AdmsDictionaries;
 using Teigha.Runtime;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
-using Teigha.Colors;
 using System.Collections;
 
 using NorriLix;
@@ -368,7 +367,7 @@ public class LispWrapper
     }
 
     ResultBuffer rb = new ResultBuffer();
-    var list = dic.TelberioGetAdmsDictionary(tableName, atribName, namePart, code);
+    var list = dic.MjzGetAdmsDictionary(tableName, atribName, namePart, code);
     if(list == null) { return null; }
     rb.Add(new TypedValue((int)LispDataType.ListBegin));
 
@@ -414,7 +413,7 @@ public class LispWrapper
     }
 
     ResultBuffer rb = new ResultBuffer();
-    var list = dic.TelberioUpdateDictEntriess(tableName, atribName);
+    var list = dic.MjzUpdateDictEntriess(tableName, atribName);
     if(list == null) { return null; }
     rb.Add(new TypedValue((int)LispDataType.ListBegin));
 
@@ -432,8 +431,8 @@ public class LispWrapper
 
 
 /// <summary>
-/// Maps .NET values to LISP typed values. Overload resolution is static, so a value typed as object
-/// always goes through Convert(object).
+/// Maps .NET values to LISP typed values. Values held as object (list items, dictionary keys and
+/// values) are dispatched on their runtime type.
 /// </summary>
 public static class ObjectToTypedValue
 {
@@ -443,7 +442,7 @@ public static class ObjectToTypedValue
   }
   public static object Convert(int value)
   {
-    return new TypedValue((Int32)LispDataType.Text, value);
+    return new TypedValue((Int32)LispDataType.Int32, value);
   }
   public static object Convert(short value)
   {
@@ -481,19 +480,15 @@ public static class ObjectToTypedValue
     if (value is System.Collections.IEnumerable) // Including all array like types and Hashtable
     {
       ResultBuffer rb = new ResultBuffer();
-      AddToRB(rb, (System.Collections.IEnumerable)value);
+      AddToRB(rb, (dynamic)value);
       return rb;
     }
-    // Any other non-null type becomes 'value as string', which is null here.
+    // Any other type without its own overload becomes 'value as string', which is null here.
     return Convert(value as string);
   }
-  /// <summary>
-  /// Calls with a static type of object land here; the Tuple and DictionaryEntry overloads are
-  /// chosen only when the argument's static type matches.
-  /// </summary>
   private static void AddToRB(ResultBuffer rb, object value)
   {
-    rb.Add(Convert(value));
+    rb.Add(Convert((dynamic)value));
   }
   private static void AddToRB(ResultBuffer rb, Tuple<object, object> value)
   {
@@ -506,7 +501,7 @@ public static class ObjectToTypedValue
   {
     // A non-enumerable value gives a dotted pair (key . value); an enumerable value gives a list
     // (key items...). Both are closed by the shared ListEnd below.
-    System.Collections.IEnumerable enumerable = value.Value as System.Collections.IEnumerable;
+    System.Collections.IEnumerable enumerable = value.Value is string ? null : value.Value as System.Collections.IEnumerable;
     if (enumerable == null)
     {
       rb.Add(new TypedValue((int)LispDataType.DottedPair));
@@ -525,7 +520,7 @@ public static class ObjectToTypedValue
   {
     rb.Add(new TypedValue((int)LispDataType.ListBegin));
     var e = value.GetEnumerator();
-    while (e.MoveNext()) AddToRB(rb, e.Current);
+    while (e.MoveNext()) AddToRB(rb, e.Entry);
     rb.Add(new TypedValue((int)LispDataType.ListEnd));
   }
   private static void AddToRB(ResultBuffer rb, System.Collections.IEnumerable value)

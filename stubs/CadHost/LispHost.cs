@@ -1,0 +1,239 @@
+// Host part of the CAD stand-ins (compiled into stubs/AutoCAD and, with TEIGHA, into stubs/Teigha):
+// loads a plug-in dll as the CAD program does, creates its classes, runs one command or Lisp
+// function with arguments given on the command line, and prints the returned result buffer as a
+// Lisp list. The session string of the document-management program can be put into the memory map
+// "admsMappedFile" first; an AutoCAD drawing is read from a small text file of entities.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.MemoryMappedFiles;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+#if TEIGHA
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Teigha.Runtime;
+
+namespace TeighaHost
+#else
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.Civil.DatabaseServices;
+
+namespace AcadHost
+#endif
+{
+    public sealed class Host
+    {
+        public readonly Assembly Plugin;
+        readonly Dictionary<Type, object> instances = new Dictionary<Type, object>();
+
+        /// <summary>Loads the plug-in; classes implementing IExtensionApplication are initialized, as on NETLOAD.</summary>
+        public Host(string pluginPath)
+        {
+            Plugin = Assembly.LoadFrom(Path.GetFullPath(pluginPath));
+#if !TEIGHA
+            foreach (var t in Plugin.GetExportedTypes().Where(t => typeof(IExtensionApplication).IsAssignableFrom(t) && !t.IsAbstract))
+                ((IExtensionApplication)Instance(t)).Initialize();
+#endif
+        }
+
+        /// <summary>One instance of a class per document, created when first needed.</summary>
+        object Instance(Type t)
+        {
+            object o;
+            if (!instances.TryGetValue(t, out o)) instances[t] = o = Activator.CreateInstance(t);
+            return o;
+        }
+
+        MethodInfo Find<TAttribute>(string name, Func<TAttribute, string> globalName) where TAttribute : Attribute
+        {
+            return Plugin.GetExportedTypes().SelectMany(t => t.GetMethods())
+                .FirstOrDefault(m => m.GetCustomAttributes(typeof(TAttribute), false).Cast<TAttribute>()
+                    .Any(a => string.Equals(globalName(a), name, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        public bool IsLispFunction(string name) { return Find<LispFunctionAttribute>(name, a => a.GlobalName) != null; }
+
+        /// <summary>Calls a Lisp function; with no arguments it gets null, as from (name).</summary>
+        public ResultBuffer CallLisp(string name, params TypedValue[] args)
+        {
+            var m = Find<LispFunctionAttribute>(name, a => a.GlobalName);
+            if (m == null) throw new ArgumentException("no Lisp function " + name);
+            var rb = args.Length == 0 ? null : new ResultBuffer(args);
+            return (ResultBuffer)Invoke(m, new object[] { rb });
+        }
+
+#if !TEIGHA
+        public void RunCommand(string name)
+        {
+            var m = Find<CommandMethodAttribute>(name, a => a.GlobalName);
+            if (m == null) throw new ArgumentException("Unknown command \"" + name + "\".");
+            Invoke(m, new object[0]);
+        }
+
+        /// <summary>Opens a drawing as the active document: one entity a line, "layer type x,y,z x,y,z ...".</summary>
+        public static Document Open(string drawingFile)
+        {
+            var db = new Database();
+            if (drawingFile != null)
+                foreach (var raw in File.ReadAllLines(drawingFile))
+                {
+                    var line = raw.Trim();
+                    if (line == "" || line.StartsWith("#")) continue;
+                    var f = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                    var type = f[1].ToUpperInvariant();
+                    Entity e = type == "AECC_TIN_SURFACE" ? new TinSurface() : type == "LWPOLYLINE" ? new Polyline() : new Entity();
+                    e.Layer = f[0];
+                    e.DxfName = type;
+                    e.Points = f.Skip(2).Select(p => p.Split(',').Select(c => double.Parse(c, CultureInfo.InvariantCulture)).ToArray())
+                        .Select(c => new Point3d(c[0], c[1], c.Length > 2 ? c[2] : 0)).ToList();
+                    db.Add(e);
+                }
+            var doc = new Document(drawingFile == null ? "Rysunek1.dwg" : Path.GetFileName(drawingFile), db);
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument = doc;
+            return doc;
+        }
+
+        /// <summary>What committed transactions changed in the active drawing.</summary>
+        public static IEnumerable<string> CommittedChanges()
+        {
+            var doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            foreach (var o in doc.Database.TransactionManager.Committed.Distinct())
+            {
+                var e = o as Entity;
+                var ops = o is TinSurface ? ((TinSurface)o).Operations.Select(op => op.ToString()) : new string[0];
+                yield return e.DxfName + " " + e.Handle + " (" + e.Layer + ")" + (ops.Any() ? ": " + string.Join("; ", ops) : "");
+            }
+        }
+#endif
+
+        object Invoke(MethodInfo m, object[] args)
+        {
+            try { return m.Invoke(m.IsStatic ? null : Instance(m.DeclaringType), args); }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        /// <summary>Puts the session string into the memory map "admsMappedFile", as the document-management program does.</summary>
+        public static MemoryMappedFile Session(string text)
+        {
+            var map = MemoryMappedFile.CreateNew("admsMappedFile", 4096);
+            using (var s = map.CreateViewStream()) new BinaryWriter(s).Write(text);
+            return map;
+        }
+
+        /// <summary>A Lisp literal of the command line: "text", an integer, a real, nil or T.</summary>
+        public static TypedValue Argument(string s)
+        {
+            int i; double d;
+            if (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"') return new TypedValue((int)LispDataType.Text, s.Substring(1, s.Length - 2));
+            if (s == "nil") return new TypedValue((int)LispDataType.Nil);
+            if (s == "T") return new TypedValue((int)LispDataType.T_atom);
+            if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return new TypedValue((int)LispDataType.Int32, i);
+            if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d)) return new TypedValue((int)LispDataType.Double, d);
+            return new TypedValue((int)LispDataType.Text, s);
+        }
+
+        static string Atom(TypedValue v)
+        {
+            switch ((LispDataType)v.TypeCode)
+            {
+                case LispDataType.Text: return "\"" + Convert.ToString(v.Value).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                case LispDataType.Nil: return "nil";
+                case LispDataType.T_atom: return "T";
+                case LispDataType.None: case LispDataType.Void: return "";
+                case LispDataType.Point2d: var p2 = (Point2d)v.Value; return string.Format(CultureInfo.InvariantCulture, "({0} {1})", p2.X, p2.Y);
+                case LispDataType.Point3d: var p3 = (Point3d)v.Value; return string.Format(CultureInfo.InvariantCulture, "({0} {1} {2})", p3.X, p3.Y, p3.Z);
+                default: return Convert.ToString(v.Value, CultureInfo.InvariantCulture);
+            }
+        }
+
+        /// <summary>The result buffer as Lisp prints it; a DottedPair opens a pair (a . b) closed by ListEnd.</summary>
+        public static string ToLisp(ResultBuffer rb)
+        {
+            if (rb == null) return "nil";
+            var sb = new StringBuilder();
+            var open = new Stack<(bool pair, int count)>();
+            foreach (var v in rb)
+            {
+                var code = (LispDataType)v.TypeCode;
+                if (code == LispDataType.ListEnd)
+                {
+                    if (open.Count > 0) open.Pop();
+                    sb.Append(')');
+                    continue;
+                }
+                if (open.Count > 0)
+                {
+                    var top = open.Pop();
+                    if (top.count > 0) sb.Append(top.pair && top.count == 1 ? " . " : " ");
+                    open.Push((top.pair, top.count + 1));
+                }
+                else if (sb.Length > 0) sb.Append(' ');
+                if (code == LispDataType.ListBegin || code == LispDataType.DottedPair)
+                {
+                    sb.Append('(');
+                    open.Push((code == LispDataType.DottedPair, 0));
+                }
+                else sb.Append(Atom(v));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>Usage: plugin.dll NAME [arguments as Lisp literals] [--session TEXT] [--drawing FILE]</summary>
+        public static int Main(string[] args)
+        {
+            var rest = new List<string>();
+            string session = null, drawing = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--session" && i + 1 < args.Length) session = args[++i];
+                else if (args[i] == "--drawing" && i + 1 < args.Length) drawing = args[++i];
+                else rest.Add(args[i]);
+            }
+            if (rest.Count < 2)
+            {
+                Console.Error.WriteLine("usage: plugin.dll NAME [Lisp arguments] [--session TEXT] [--drawing FILE]");
+                return 2;
+            }
+            var map = session == null ? null : Session(session);
+            try
+            {
+#if !TEIGHA
+                Open(drawing);
+#endif
+                var host = new Host(rest[0]);
+                if (host.IsLispFunction(rest[1]))
+                {
+                    Console.WriteLine();
+                    Console.WriteLine(ToLisp(host.CallLisp(rest[1], rest.Skip(2).Select(Argument).ToArray())));
+                    return 0;
+                }
+#if !TEIGHA
+                host.RunCommand(rest[1]);
+                Console.WriteLine();
+                foreach (var change in CommittedChanges()) Console.WriteLine("committed: " + change);
+                return 0;
+#else
+                Console.Error.WriteLine("no Lisp function " + rest[1]);
+                return 2;
+#endif
+            }
+            catch (System.Exception e)
+            {
+                // the CAD program reports a failed function or command on its command line and goes on
+                Console.WriteLine();
+                Console.WriteLine("; error: " + e.GetType().Name + ": " + e.Message);
+                return 1;
+            }
+            finally
+            {
+                if (map != null) map.Dispose();
+            }
+        }
+    }
+}
