@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using NorriLix;
@@ -36,28 +34,14 @@ namespace Tests
         /// <summary>Types into the login dialog, once it is open, and presses OK.</summary>
         public Thread TypeLogin(string user, string password)
         {
-            var typist = new Thread(() =>
+            return Run.WhenShown<ZenriRel.frmLogin>(form =>
             {
-                var end = DateTime.Now.AddSeconds(30);
-                while (DateTime.Now < end)
-                {
-                    Thread.Sleep(100);
-                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is ZenriRel.frmLogin && f.IsHandleCreated);
-                    if (form == null) continue;
-                    form.Invoke(new Action(() =>
-                    {
-                        Control Field(string name) => (Control)typeof(ZenriRel.frmLogin).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                        Field("txtSerwer").Text = Address;
-                        Field("txtBaza").Text = "ADMS";
-                        Field("txtLogin").Text = user;
-                        Field("txtHaslo").Text = password;
-                        ((Button)Field("btnOk")).PerformClick();
-                    }));
-                    return;
-                }
-            }) { IsBackground = true };
-            typist.Start();
-            return typist;
+                Run.Field(form, "txtSerwer").Text = Address;
+                Run.Field(form, "txtBaza").Text = "ADMS";
+                Run.Field(form, "txtLogin").Text = user;
+                Run.Field(form, "txtHaslo").Text = password;
+                ((Button)Run.Field(form, "btnOk")).PerformClick();
+            });
         }
 
         public void Dispose()

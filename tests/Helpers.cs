@@ -40,6 +40,31 @@ namespace Tests
             }
         }
 
+        /// <summary>Waits on another thread for a form of type T to open, then acts on it on its own thread.</summary>
+        public static Thread WhenShown<T>(Action<T> act) where T : Form
+        {
+            var t = new Thread(() =>
+            {
+                var end = DateTime.Now.AddSeconds(30);
+                while (DateTime.Now < end)
+                {
+                    Thread.Sleep(100);
+                    T form = null;
+                    try { foreach (Form f in Application.OpenForms) if (f is T && f.IsHandleCreated) form = (T)f; } catch { }
+                    if (form == null) continue;
+                    form.Invoke(new Action(() => act(form)));
+                    return;
+                }
+            }) { IsBackground = true };
+            t.Start();
+            return t;
+        }
+
+        public static Control Field(Form form, string name)
+        {
+            return (Control)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
         /// <summary>Runs a program's Main in this process in folder cwd; every message box it opens is read and closed.</summary>
         public static List<string> MainClosingMessages(string assembly, string type, string cwd)
         {
