@@ -17,10 +17,20 @@ CREATE TABLE CXDBDocSettings (MaxDocLength int);
 CREATE TABLE CXDBImages (ID varchar(50), GroupName varchar(50), Image varbinary);
 CREATE TABLE CXDBStartupLog (User_ID int, StartedAt datetime);
 
-CREATE TABLE cxdbDocuments (Object_ID int, Name varchar(64), Title varchar(255), Path varchar(255), Revision varchar(8), Status int, CreatedBy int, CreatedAt datetime, Description text);
+CREATE TABLE cxdbDocuments (Object_ID int, Name varchar(64), Title varchar(255), Path varchar(255), Revision varchar(8), Status int, CreatedBy int, CreatedAt datetime, Description text, Class_ID int, CheckedOutBy int);
 CREATE TABLE CXDBAttribs (Attrib_ID int, Name varchar(64), Type int);
 CREATE TABLE CXDBDocAttribs (Object_ID int, Attrib_ID int, Value varchar(255));
 CREATE TABLE CXDBDictEntries (dic_ID int, Attrib_ID int, Value varchar(255), GrupTile varchar(64), Language_id int, Parent_id int, description varchar(255));
 
 -- dictionaries of the mine's drawing tools (spMJZ_*)
 CREATE TABLE MJZ_DictEntries (name varchar(64), paleta varchar(64), zaklad_nazwa varchar(64), poklad varchar(64), ignoruj varchar(16));
+
+-- the object tree (0 project, 1 folder, 2 document), files, revisions, classes and access rights
+CREATE TABLE CXDBObjects (Object_ID int, Parent_ID int, Name varchar(64), ObjType int);
+CREATE TABLE CXDBBlobs (Blob_ID int, Object_ID int, Revision varchar(8), Version int, FileName varchar(255), FileSize int);
+CREATE TABLE CXDBRevisions (Object_ID int, Revision varchar(8), Description varchar(255), CreatedBy int, CreatedAt datetime);
+CREATE TABLE CMRelations (Object_ID int, Related_ID int);
+CREATE TABLE CXDBProjects (Object_ID int, Name varchar(64), Title varchar(255), Manager_ID int, Status int, StartDate datetime);
+CREATE TABLE CXDBClasses (Class_ID int, Parent_ID int, Name varchar(64), title varchar(255), Language_id int, static bit, Showtype int);
+-- privileges: 1 read, 2 write, 4 delete, 8 approve; an object without its own entry inherits its parent's
+CREATE TABLE CXDBACEs (Object_ID int, User_ID int, Privs int);

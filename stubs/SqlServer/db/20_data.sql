@@ -18,8 +18,8 @@ INSERT INTO CXDBDocSettings VALUES (64);
 INSERT INTO CXDBImages VALUES ('101', 'Mapy', x'424d460000000000000036000000280000000200000002000000010018000000000010000000130b0000130b0000000000000000000000800000800000000080000080000000');
 
 INSERT INTO cxdbDocuments VALUES
-  (1001, 'MP-ZOF-401-001', 'Mapa pokładu 401', '\ZOF\Mapy pokładowe', '00', 1, 5, '2024-03-05 10:15:00', 'Mapa wyrobisk pokładu 401'),
-  (1002, 'MP-BOR-900-001', 'Mapa poziomu 900', '\BOR\Mapy poziomów', '01', 1, 6, '2024-05-20 08:00:00', 'Mapa sytuacyjna poziomu 900');
+  (1001, 'MP-ZOF-401-001', 'Mapa pokładu 401', '\ZOF\Mapy pokładowe', '00', 1, 5, '2024-03-05 10:15:00', 'Mapa wyrobisk pokładu 401', 10, 5),
+  (1002, 'MP-BOR-900-001', 'Mapa poziomu 900', '\BOR\Mapy poziomów', '01', 1, 6, '2024-05-20 08:00:00', 'Mapa sytuacyjna poziomu 900', 11, NULL);
 INSERT INTO CXDBAttribs VALUES (213, 'Pokład/Poziom', 2), (208, 'Pokład/Poziom BOR', 2), (300, 'SKALA', 0), (301, 'Rodzaj mapy', 2);
 INSERT INTO CXDBDocAttribs VALUES (1001, 213, '401'), (1001, 300, '1:2000'),
   (1002, 208, 'poz. 900'), (1002, 300, '1:1000'), (1002, 301, 'sytuacyjna');
@@ -31,3 +31,16 @@ INSERT INTO CXDBDictEntries VALUES
 
 INSERT INTO MJZ_DictEntries VALUES ('Ściana 401/1', 'sciany', 'ZOF', '401', 'N'), ('Ściana 401/2', 'sciany', 'ZOF', '401', 'N'),
   ('Ściana 403/1', 'sciany', 'ZOF', '403', 'N'), ('Chodnik B-12', 'chodniki', 'ZOF', '401', 'T'), ('Ściana 510/1', 'sciany', 'BOR', '510', 'N');
+
+INSERT INTO CXDBObjects VALUES (100, 0, 'ZOF', 0), (110, 100, 'Mapy pokładowe', 1), (1001, 110, 'MP-ZOF-401-001', 2),
+  (200, 0, 'BOR', 0), (210, 200, 'Mapy poziomów', 1), (1002, 210, 'MP-BOR-900-001', 2);
+INSERT INTO CXDBBlobs VALUES (501, 1001, '00', 1, 'MP-ZOF-401-001.dwg', 183452), (502, 1001, '00', 2, 'MP-ZOF-401-001.dwg', 190004),
+  (503, 1002, '00', 1, 'MP-BOR-900-001.dwg', 95120), (504, 1002, '01', 1, 'MP-BOR-900-001.dwg', 101877);
+INSERT INTO CXDBRevisions VALUES (1001, '00', 'Wydanie pierwsze', 5, '2024-03-05 10:15:00'),
+  (1002, '00', 'Wydanie pierwsze', 6, '2024-05-20 08:00:00'), (1002, '01', 'Aktualizacja wyrobisk', 6, '2024-09-02 12:30:00');
+INSERT INTO CMRelations VALUES (1002, 1001);
+INSERT INTO CXDBProjects VALUES (100, 'ZOF', 'Ruch Zofia - dokumentacja mierniczo-geologiczna', 5, 1, '2020-01-01 00:00:00'),
+  (200, 'BOR', 'Ruch Borowa - dokumentacja mierniczo-geologiczna', 6, 1, '2021-06-01 00:00:00');
+INSERT INTO CXDBClasses VALUES (10, 0, 'MAPA_POKL', 'Mapa pokładowa', 0, 0, 0), (10, 0, 'MAPA_POKL', 'Seam map', 1, 0, 0),
+  (11, 0, 'MAPA_POZ', 'Mapa poziomu', 0, 0, 0), (11, 0, 'MAPA_POZ', 'Level map', 1, 0, 0);
+INSERT INTO CXDBACEs VALUES (100, 5, 15), (200, 5, 1), (100, 6, 1), (200, 6, 3), (1002, 6, 11);
