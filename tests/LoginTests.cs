@@ -44,7 +44,7 @@ namespace Tests
             using (var c = new SqlConnection("server=" + db.Address + ";database=ADMS;uid=adms_log;pwd=<password>"))
             {
                 c.Open();
-                Assert.True(Convert.ToInt32(new SqlCommand("select count(*) from CXDBStartupLog where User_ID = 5", c).ExecuteScalar()) >= 1);
+                Assert.True(Convert.ToInt32(new SqlCommand("select count(*) from CXDBLoginLog where User_ID = 5 and LoggedAt >= date('now', 'localtime')", c).ExecuteScalar()) >= 1);
             }
             facade.DisConnect();
             Assert.Equal(ConnectionState.Closed, facade.connectionState);

@@ -1,10 +1,13 @@
 -- Sample rows of the stand-in's document database.
 INSERT INTO logins VALUES ('jkowalski', 'Haslo123!', 'jkowalski'), ('anowak', 'Tajne456', 'anowak'),
   ('adms_slowniki', 'Slowniki2024', 'adms_slowniki'), ('adms_log', '<password>', 'adms_log'), ('gosc', 'Gosc789', NULL);
-INSERT INTO sysusers VALUES (1, 'dbo', 0), (5, 'jkowalski', 0), (6, 'anowak', 0), (7, 'adms_slowniki', 0), (8, 'adms_log', 0), (16384, 'db_owner', 1);
+INSERT INTO sysusers VALUES (1, 'dbo', 0), (5, 'jkowalski', 0), (6, 'anowak', 0), (7, 'adms_slowniki', 0), (8, 'adms_log', 0), (16384, 'db_owner', 1),
+  (16390, 'Mierniczowie', 1), (16391, 'Geolodzy', 1);
+INSERT INTO sysmembers VALUES (16390, 5), (16390, 6), (16391, 6);
 
 INSERT INTO CXDB_licenses VALUES (1, '5.2', '5.2.1', 'ADMS klient', 10, 'KWK Przykładowa S.A.', '', '', 'Ruch Zofia');
-INSERT INTO CXDBVolumes VALUES ('ARCHIWUM01', 'D:\ADMS\Wolumen1', '\\ARCHIWUM01\Wolumen1', 1);
+INSERT INTO CXDBVolumes VALUES ('ARCHIWUM01', 'D:\ADMS\Wolumen1', '\\ARCHIWUM01\Wolumen1', 1, 1, 1),
+  ('ARCHIWUM02', 'D:\ADMS\Wolumen2', '\\ARCHIWUM02\Wolumen2', 0, 2, 0);
 -- 5: document count (2 bytes), 10/25: link types, 15: phases, 30: language inserting, 35: default revision,
 -- 40: structure extension, 45: history flags, 55: e-mail, 60: SMTP server, 65/70: SMTP account
 INSERT INTO CXDBGlobalSettings VALUES (5, x'012C'), (10, x'01'), (15, CAST('''Robocza,Do zatwierdzenia,Zatwierdzona''' AS BLOB)),
@@ -32,8 +35,8 @@ INSERT INTO CXDBDictEntries VALUES
 INSERT INTO MJZ_DictEntries VALUES ('Ściana 401/1', 'sciany', 'ZOF', '401', 'N'), ('Ściana 401/2', 'sciany', 'ZOF', '401', 'N'),
   ('Ściana 403/1', 'sciany', 'ZOF', '403', 'N'), ('Chodnik B-12', 'chodniki', 'ZOF', '401', 'T'), ('Ściana 510/1', 'sciany', 'BOR', '510', 'N');
 
-INSERT INTO CXDBObjects VALUES (100, 0, 'ZOF', 0), (110, 100, 'Mapy pokładowe', 1), (1001, 110, 'MP-ZOF-401-001', 2),
-  (200, 0, 'BOR', 0), (210, 200, 'Mapy poziomów', 1), (1002, 210, 'MP-BOR-900-001', 2);
+INSERT INTO CXDBObjects VALUES (100, 0, 'ZOF', 0, 'Z'), (110, 100, 'Mapy pokładowe', 1, 'MP'), (1001, 110, 'MP-ZOF-401-001', 2, NULL),
+  (200, 0, 'BOR', 0, 'B'), (210, 200, 'Mapy poziomów', 1, 'MPZ'), (1002, 210, 'MP-BOR-900-001', 2, NULL);
 INSERT INTO CXDBBlobs VALUES (501, 1001, '00', 1, 'MP-ZOF-401-001.dwg', 183452), (502, 1001, '00', 2, 'MP-ZOF-401-001.dwg', 190004),
   (503, 1002, '00', 1, 'MP-BOR-900-001.dwg', 95120), (504, 1002, '01', 1, 'MP-BOR-900-001.dwg', 101877);
 INSERT INTO CXDBRevisions VALUES (1001, '00', 'Wydanie pierwsze', 5, '2024-03-05 10:15:00'),
@@ -44,3 +47,21 @@ INSERT INTO CXDBProjects VALUES (100, 'ZOF', 'Ruch Zofia - dokumentacja miernicz
 INSERT INTO CXDBClasses VALUES (10, 0, 'MAPA_POKL', 'Mapa pokładowa', 0, 0, 0), (10, 0, 'MAPA_POKL', 'Seam map', 1, 0, 0),
   (11, 0, 'MAPA_POZ', 'Mapa poziomu', 0, 0, 0), (11, 0, 'MAPA_POZ', 'Level map', 1, 0, 0);
 INSERT INTO CXDBACEs VALUES (100, 5, 15), (200, 5, 1), (100, 6, 1), (200, 6, 3), (1002, 6, 11);
+
+INSERT INTO CXDBLoginLog VALUES (5, '2024-06-03 07:12:00', 1), (6, '2024-06-03 07:40:00', 1), (6, '2024-06-04 06:58:00', 0), (5, '2024-06-10 08:05:00', 1);
+INSERT INTO CXDBSequences VALUES
+  (1, 0, 'ZOF/MP/%yyd/%4d', 0, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, 1),
+  (2, 1, NULL, 1, '', '+0', '-', '/', 'DOK', 3, '.dwg', 1, 1),
+  (3, 1, NULL, 0, 'Pisma przychodzące:PP', '-1', '-', '-', 'SPR', 2, '', 1, 1),
+  (4, 0, 'T%1d', 0, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, 8),
+  (5, 1, NULL, 0, '', '+0', '_', '_', 'BARDZO-DLUGA-NAZWA-DOKUMENTACJI-MIERNICZEJ', 3, '.dwg', 1, 1);
+INSERT INTO CXDBOpinionSessions VALUES (31, 1001, 1, '2024-04-01 09:00:00'), (32, 1001, 0, '2024-10-01 09:00:00'), (33, 1002, 1, '2024-07-01 09:00:00');
+INSERT INTO CXDBConsultRequests VALUES (41, 1001, 6, 5, '2024-10-15 00:00:00', 0), (42, 1001, 5, 6, '2024-10-20 00:00:00', 1), (43, 1002, 5, 6, '2024-11-05 00:00:00', 0);
+INSERT INTO CXDBAppPhases VALUES (61, 1, 1, 'Sprawdzenie', 6), (62, 1, 2, 'Zatwierdzenie', 5), (63, 2, 1, 'Zatwierdzenie kierownika', 5);
+INSERT INTO CXDBDvrPhases VALUES (71, 1, 1, 'Dział mierniczy', 5), (72, 1, 2, 'Dział geologiczny', 6), (73, 1, 3, 'Archiwum', 5);
+INSERT INTO CASECases VALUES (3001, 'SPR-PP-01', 1, 20), (3002, 'SPR-PP-02', 3, 20);
+INSERT INTO CASEStatusNames VALUES (1, 0, 'Otwarta'), (1, 1, 'Open'), (2, 0, 'Zawieszona'), (2, 1, 'Suspended'), (3, 0, 'Zamknięta'), (3, 1, 'Closed');
+INSERT INTO CXDBPowRodzaj VALUES (1, 'Nowa wersja'), (2, 'Zatwierdzenie'), (3, 'Prośba o opinię');
+INSERT INTO CXDBEmailStuff VALUES (1001, 5, 1, 'j.kowalski@kopalnia.example'), (1001, 6, 2, 'a.nowak@kopalnia.example'), (1002, 6, 1, 'a.nowak@kopalnia.example');
+INSERT INTO CXDBReports VALUES (81, 1, 'Poprawne logowania', 'RaportCorrectLog'), (82, 1, 'Błędne logowania', 'RaportInCorrectLog'), (83, 2, 'Historia wydruków', 'spCXDB_EnumHistoryPrintRec');
+INSERT INTO CXDBHistoryPrint VALUES (91, 1001, 5, '00', 1, '2024-05-06 11:00:00'), (92, 1001, 6, '00', 2, '2024-08-12 14:30:00'), (93, 1002, 6, '01', 1, '2024-09-03 10:00:00');

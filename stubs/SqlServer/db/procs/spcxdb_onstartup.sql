@@ -1,1 +1,2 @@
-INSERT INTO CXDBStartupLog (User_ID, StartedAt) VALUES (@User_ID, datetime('now'));
+-- the start of the user's session goes into the login log
+INSERT INTO CXDBLoginLog (User_ID, LoggedAt, Correct) VALUES (@User_ID, datetime('now', 'localtime'), 1);

@@ -1,0 +1,1 @@
+SELECT Report_ID, GuidRap, Name, ProcName FROM CXDBReports WHERE GuidRap = @GuidRap ORDER BY Report_ID;

@@ -1,0 +1,1 @@
+SELECT * FROM CXDBSequences WHERE Sequence_ID = @Sequence_ID;
