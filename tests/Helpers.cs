@@ -68,8 +68,19 @@ namespace Tests
         /// <summary>Runs a program's Main in this process in folder cwd; every message box it opens is read and closed.</summary>
         public static List<string> MainClosingMessages(string assembly, string type, string cwd)
         {
-            var texts = new List<string>();
             var old = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = cwd;
+                return ClosingMessages(() => Assembly.Load(assembly).GetType(type).GetMethod("Main", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null));
+            }
+            finally { Environment.CurrentDirectory = old; }
+        }
+
+        /// <summary>Runs an action; every message box it opens meanwhile is read and closed. Returns their texts.</summary>
+        public static List<string> ClosingMessages(Action action)
+        {
+            var texts = new List<string>();
             var done = false;
             var closer = new Thread(() =>
             {
@@ -77,23 +88,18 @@ namespace Tests
                 {
                     Thread.Sleep(50);
                     Form f = null;
-                    try { if (Application.OpenForms.Count > 0) f = Application.OpenForms[0]; } catch { }
-                    if (f == null || !f.IsHandleCreated) continue;
+                    try { foreach (Form o in Application.OpenForms) if (o.GetType().Name == "MessageBoxForm" && o.IsHandleCreated) f = o; } catch { }
+                    if (f == null) continue;
                     var field = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    lock (texts) texts.Add((string)field?.GetValue(f) ?? f.Text);
+                    lock (texts) texts.Add((string)field.GetValue(f));
                     try { f.Invoke(new Action(f.Close)); } catch { }
                     Thread.Sleep(100);
                 }
             }) { IsBackground = true };
             closer.Start();
-            try
-            {
-                Environment.CurrentDirectory = cwd;
-                Assembly.Load(assembly).GetType(type).GetMethod("Main", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
-            }
+            try { action(); }
             finally
             {
-                Environment.CurrentDirectory = old;
                 Volatile.Write(ref done, true);
                 closer.Join();
             }

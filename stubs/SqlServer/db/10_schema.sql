@@ -51,3 +51,6 @@ CREATE TABLE CXDBPowRodzaj (rodzaj_id int, nazwa varchar(64));
 CREATE TABLE CXDBEmailStuff (Object_ID int, User_ID int, Rodzaj_ID int, Email varchar(128));
 CREATE TABLE CXDBReports (Report_ID int, GuidRap int, Name varchar(128), ProcName varchar(64));
 CREATE TABLE CXDBHistoryPrint (Printid int, Object_ID int, User_ID int, Revision varchar(8), Version int, PrintedAt datetime);
+-- form texts and messages per language (localisation XML), and XML settings globally (user 0) or per user
+CREATE TABLE CXDBLocalization (key varchar(50), xml text);
+CREATE TABLE CXDBGlobalSettingsXML (key varchar(50), user_id int, xml text);

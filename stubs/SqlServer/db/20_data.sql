@@ -54,7 +54,8 @@ INSERT INTO CXDBSequences VALUES
   (2, 1, NULL, 1, '', '+0', '-', '/', 'DOK', 3, '.dwg', 1, 1),
   (3, 1, NULL, 0, 'Pisma przychodzące:PP', '-1', '-', '-', 'SPR', 2, '', 1, 1),
   (4, 0, 'T%1d', 0, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, 8),
-  (5, 1, NULL, 0, '', '+0', '_', '_', 'BARDZO-DLUGA-NAZWA-DOKUMENTACJI-MIERNICZEJ', 3, '.dwg', 1, 1);
+  (5, 1, NULL, 0, '', '+0', '_', '_', 'BARDZO-DLUGA-NAZWA-DOKUMENTACJI-MIERNICZEJ', 3, '.dwg', 1, 1),
+  (6, 0, 'X%1d', 0, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, 10);
 INSERT INTO CXDBOpinionSessions VALUES (31, 1001, 1, '2024-04-01 09:00:00'), (32, 1001, 0, '2024-10-01 09:00:00'), (33, 1002, 1, '2024-07-01 09:00:00');
 INSERT INTO CXDBConsultRequests VALUES (41, 1001, 6, 5, '2024-10-15 00:00:00', 0), (42, 1001, 5, 6, '2024-10-20 00:00:00', 1), (43, 1002, 5, 6, '2024-11-05 00:00:00', 0);
 INSERT INTO CXDBAppPhases VALUES (61, 1, 1, 'Sprawdzenie', 6), (62, 1, 2, 'Zatwierdzenie', 5), (63, 2, 1, 'Zatwierdzenie kierownika', 5);
@@ -65,3 +66,13 @@ INSERT INTO CXDBPowRodzaj VALUES (1, 'Nowa wersja'), (2, 'Zatwierdzenie'), (3, '
 INSERT INTO CXDBEmailStuff VALUES (1001, 5, 1, 'j.kowalski@kopalnia.example'), (1001, 6, 2, 'a.nowak@kopalnia.example'), (1002, 6, 1, 'a.nowak@kopalnia.example');
 INSERT INTO CXDBReports VALUES (81, 1, 'Poprawne logowania', 'RaportCorrectLog'), (82, 1, 'Błędne logowania', 'RaportInCorrectLog'), (83, 2, 'Historia wydruków', 'spCXDB_EnumHistoryPrintRec');
 INSERT INTO CXDBHistoryPrint VALUES (91, 1001, 5, '00', 1, '2024-05-06 11:00:00'), (92, 1001, 6, '00', 2, '2024-08-12 14:30:00'), (93, 1002, 6, '01', 1, '2024-09-03 10:00:00');
+INSERT INTO CXDBLocalization VALUES ('frmSetAttribs_msg', '<messages>
+<message><identyfikator>blad</identyfikator><tekst_0>Błąd</tekst_0><tekst_1>Error</tekst_1></message>
+<message><identyfikator>ostrzezenie</identyfikator><tekst_0>Ostrzeżenie</tekst_0><tekst_1>Warning</tekst_1></message>
+<message><identyfikator>nazwaPlikuJestZaDluga</identyfikator><tekst_0>Nazwa pliku jest za długa.</tekst_0><tekst_1>The file name is too long.</tekst_1></message>
+<message><identyfikator>przycietoNazweDokumentu</identyfikator><tekst_0>Przycięto nazwę dokumentu.</tekst_0><tekst_1></tekst_1></message>
+<message><identyfikator>wystapilProblemPrzyGenerowaniuNazwy</identyfikator><tekst_0>Wystąpił problem przy generowaniu nazwy.</tekst_0><tekst_1>The name could not be generated.</tekst_1></message>
+<message><identyfikator>a &amp; b</identyfikator><tekst_0>&lt;a&gt; i b</tekst_0></message>
+</messages>');
+INSERT INTO CXDBGlobalSettingsXML VALUES ('UserSettings', 0, '<UserSettings><PreviewON>true</PreviewON><PreviewON_lock>true</PreviewON_lock><checkDelFile>false</checkDelFile><NotSaveReadOnly>true</NotSaveReadOnly><NotSaveReadOnly_lock>true</NotSaveReadOnly_lock></UserSettings>'),
+  ('UserSettings', 5, '<UserSettings><PreviewON>false</PreviewON><checkDelFile>true</checkDelFile><checkDelFile_lock>true</checkDelFile_lock><NotSaveReadOnly>false</NotSaveReadOnly><ValmetraNameInSave>true</ValmetraNameInSave></UserSettings>');

@@ -146,7 +146,7 @@ namespace SqlServerStandIn
                 throw new SqlError(2812, "Could not find stored procedure '" + name + "'.");
             lock (gate)
             {
-                var r = Run(s, script, ps);
+                var r = Run(s, Translate(script, s), ps);
                 var sets = r.Sets;
                 r.Sets = new List<ResultSet>();
                 foreach (var set in sets)

@@ -1,0 +1,1 @@
+SELECT key, xml FROM CXDBLocalization WHERE key = @key;
