@@ -1,39 +1,12 @@
-// Stand-in for AutoCAD's drawing database (Autodesk.AutoCAD.DatabaseServices): result buffers and
-// typed values of Lisp calls, and the entities of a drawing opened through transactions. A
-// transaction disposed without Commit discards what was changed under it.
+// Stand-in for AutoCAD's drawing database (Autodesk.AutoCAD.DatabaseServices): the entities of a
+// drawing opened through transactions (result buffers and typed values are in CadHost/LispTypes.cs).
+// A transaction disposed without Commit discards what was changed under it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public struct TypedValue
-    {
-        public short TypeCode { get; private set; }
-        public object Value { get; private set; }
-        public TypedValue(int typeCode) : this(typeCode, null) { }
-        public TypedValue(int typeCode, object value) : this() { TypeCode = (short)typeCode; Value = value; }
-    }
-
-    public sealed class ResultBuffer : IEnumerable<TypedValue>
-    {
-        readonly List<TypedValue> values = new List<TypedValue>();
-        public ResultBuffer() { }
-        public ResultBuffer(params TypedValue[] values) { this.values.AddRange(values); }
-        public void Add(TypedValue value) { values.Add(value); }
-        /// <summary>A typed value, or a whole result buffer whose values are spliced in.</summary>
-        public void Add(object value)
-        {
-            var rb = value as ResultBuffer;
-            if (rb != null) values.AddRange(rb.values);
-            else values.Add((TypedValue)value);
-        }
-        public TypedValue[] AsArray() { return values.ToArray(); }
-        public IEnumerator<TypedValue> GetEnumerator() { return values.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return values.GetEnumerator(); }
-    }
-
     public enum OpenMode { ForRead = 0, ForWrite = 1, ForNotify = 2 }
 
     public struct ObjectId
