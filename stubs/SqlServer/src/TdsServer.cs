@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -254,8 +255,8 @@ namespace SqlServerStandIn
                 {
                     var stmt = ps.Count > 0 ? ps[0].Value as string : null;
                     if (stmt == null) throw new SqlError(8144, "Procedure or function sp_executesql has too many arguments specified.");
-                    var named = ps.GetRange(ps.Count > 1 && ps[1].Name == "" ? 2 : 1, ps.Count - (ps.Count > 1 && ps[1].Name == "" ? 2 : 1));
-                    named.RemoveAll(p => p.Name.Equals("@params", StringComparison.OrdinalIgnoreCase));
+                    // after the statement, its declarations (@params) and then the named values
+                    var named = ps.Skip(1).Where(p => !p.Name.Equals("@params", StringComparison.OrdinalIgnoreCase)).ToList();
                     result = server.Db.ExecuteText(this, stmt, named);
                 }
                 else result = server.Db.ExecuteProcedure(this, proc, ps);
