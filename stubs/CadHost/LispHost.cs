@@ -1,6 +1,6 @@
 // Host part of the CAD stand-ins (compiled into stubs/AutoCAD and, with TEIGHA, into stubs/Teigha):
-// loads a plug-in dll as the CAD program does, creates its classes, runs one command or Lisp
-// function with arguments given on the command line, and prints the returned result buffer as a
+// loads a plug-in dll as the CAD program does, creates its classes, runs commands or Lisp
+// functions with arguments given on the command line, and prints each returned result buffer as a
 // Lisp list. The session string of the document-management program can be put into the memory map
 // "admsMappedFile" first; an AutoCAD drawing is read from a small text file of entities.
 using System;
@@ -192,7 +192,7 @@ namespace AcadHost
             return sb.ToString();
         }
 
-        /// <summary>Usage: plugin.dll NAME [arguments as Lisp literals] [--session TEXT] [--drawing FILE]</summary>
+        /// <summary>Usage: plugin.dll NAME [arguments as Lisp literals] [; NAME [arguments] ...] [--session TEXT] [--drawing FILE]</summary>
         public static int Main(string[] args)
         {
             var rest = new List<string>();
@@ -205,43 +205,64 @@ namespace AcadHost
             }
             if (rest.Count < 2)
             {
-                Console.Error.WriteLine("usage: plugin.dll NAME [Lisp arguments] [--session TEXT] [--drawing FILE]");
+                Console.Error.WriteLine("usage: plugin.dll NAME [Lisp arguments] [; NAME [Lisp arguments] ...] [--session TEXT] [--drawing FILE]");
                 return 2;
             }
             var map = session == null ? null : Session(session);
+            int status = 0;
             try
             {
 #if !TEIGHA
                 Open(drawing);
 #endif
                 var host = new Host(rest[0]);
-                if (host.IsLispFunction(rest[1]))
-                {
-                    Console.WriteLine();
-                    Console.WriteLine(ToLisp(host.CallLisp(rest[1], rest.Skip(2).Select(Argument).ToArray())));
-                    return 0;
-                }
-#if !TEIGHA
-                host.RunCommand(rest[1]);
-                Console.WriteLine();
-                foreach (var change in CommittedChanges()) Console.WriteLine("committed: " + change);
-                return 0;
-#else
-                Console.Error.WriteLine("no Lisp function " + rest[1]);
-                return 2;
-#endif
+                // one session: a lone ";" ends one command or Lisp function with its arguments, as typed on the command line
+                var calls = new List<List<string>> { new List<string>() };
+                foreach (var a in rest.Skip(1))
+                    if (a == ";") calls.Add(new List<string>());
+                    else calls[calls.Count - 1].Add(a);
+                foreach (var call in calls.Where(c => c.Count > 0))
+                    status = Math.Max(status, host.Run(call[0], call.Skip(1).ToList()));
+                return status;
             }
-            catch (System.Exception e)
-            {
-                // the CAD program reports a failed function or command on its command line and goes on
-                Console.WriteLine();
-                Console.WriteLine("; error: " + e.GetType().Name + ": " + e.Message);
-                return 1;
-            }
+            catch (System.Exception e) { return Report(e); }
             finally
             {
                 if (map != null) map.Dispose();
             }
+        }
+
+        /// <summary>Runs one command or Lisp function and prints its result, or the error as the CAD program reports it.</summary>
+        int Run(string name, List<string> args)
+        {
+            try
+            {
+                if (IsLispFunction(name))
+                {
+                    Console.WriteLine();
+                    Console.WriteLine(ToLisp(CallLisp(name, args.Select(Argument).ToArray())));
+                    return 0;
+                }
+#if !TEIGHA
+                Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database.TransactionManager.Committed.Clear();
+                RunCommand(name);
+                Console.WriteLine();
+                foreach (var change in CommittedChanges()) Console.WriteLine("committed: " + change);
+                return 0;
+#else
+                Console.Error.WriteLine("no Lisp function " + name);
+                return 2;
+#endif
+            }
+            catch (System.Exception e) { return Report(e); }
+        }
+
+        /// <summary>The CAD program reports a failed function or command on its command line and goes on.</summary>
+        static int Report(System.Exception e)
+        {
+            Console.WriteLine();
+            Console.WriteLine("; error: " + e.GetType().Name + ": " + e.Message);
+            return 1;
         }
     }
 }
