@@ -177,6 +177,17 @@ namespace Tests
             s.Load();
             Assert.False(s.checkDelFile);
             Assert.True(s.PreviewON_lock);
+            // the user's own values saved, then loaded back; a locked one stays global
+            s.SetValue("checkDelFile", true);
+            s.SetValue("PreviewON", false);
+            var xml = new StringWriter();
+            new System.Xml.Serialization.XmlSerializer(typeof(UserSettings)).Serialize(xml, s);
+            string desc = "";
+            Assert.True(ArchiDMSNET_Class.kernel.SetGlobalSetting_XML(ref desc, ArchiDMSNET_Class.kernel.usrID, "UserSettings", xml.ToString()), desc);
+            s = new UserSettings();
+            s.Load();
+            Assert.True(s.checkDelFile);
+            Assert.True(s.PreviewON);
         }
 
         static DataGridView Grid(DataTable table)

@@ -108,7 +108,7 @@ namespace Tests
             string desc = ""; DataTable dt = null;
             Assert.Equal(3, k.Enumusersgroups(ref desc, ref dt, 1));
             Assert.Equal(new[] { "Geolodzy", "Mierniczowie", "db_owner" }, Col(dt, "name"));
-            Assert.Equal(5, k.Enumusersgroups(ref desc, ref dt, 0));
+            Assert.Equal(6, k.Enumusersgroups(ref desc, ref dt, 0));
         }
 
         [Fact]
@@ -192,9 +192,9 @@ namespace Tests
             string desc = ""; DataTable dt = null;
             k.ExecuteQuery(ref desc, ref dt, "select name from Vsysusers where name = user");
             Assert.Equal(new[] { "jkowalski" }, Col(dt, "name"));
-            // a pending transaction the call does not join fails it, and the failure path itself throws
+            // a pending transaction the call does not join fails it: the zero date comes back, with the error set
             k.StartTrans();
-            try { Assert.Throws<InvalidCastException>(() => k.GetSerwerDate(ref error)); }
+            try { Assert.Equal(new DateTime(0), k.GetSerwerDate(ref error)); }
             finally { k.RollbackTrans(); }
             Assert.Equal(-50, error);
         }

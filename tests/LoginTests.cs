@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using NorriLix;
 using Xunit;
 using Dictionaries = adms::AdmsDictionaries.Dictionaries;
@@ -51,6 +52,7 @@ namespace Tests
         [InlineData("jkowalski", "zle", "Login failed for user 'jkowalski'.")]
         [InlineData("nieznany", "Haslo123!", "Login failed for user 'nieznany'.")]
         [InlineData("gosc", "Gosc789", "Nieudana próba logowania (nie odaleziono u¿ytkownika)")]
+        [InlineData("mzielinski", "Zielony321", "Niepoprawnie skonfigurowany serwer bazy danych.\r\nSkontaktuj siê z administratorem.")]
         public void WrongLoginEndsInFalseWithTheText(string user, string password, string expected)
         {
             var facade = new ArchiDMSNET_Class();
@@ -76,7 +78,24 @@ namespace Tests
         public void LoginDialogTypedIntoConnects()
         {
             var facade = new ArchiDMSNET_Class();
-            var typist = db.TypeLogin("anowak", "Tajne456");
+            // a login the server refuses after opening the connection: the message, and no connection left open
+            var state = ConnectionState.Open;
+            var typist = Run.WhenShown<ZenriRel.frmLogin>(form =>
+            {
+                Run.Field(form, "txtSerwer").Text = db.Address;
+                Run.Field(form, "txtBaza").Text = "ADMS";
+                Run.Field(form, "txtLogin").Text = "mzielinski";
+                Run.Field(form, "txtHaslo").Text = "Zielony321";
+                ((Button)Run.Field(form, "btnOk")).PerformClick();
+                state = ArchiDMSNET_Class.kernel.connectionState;
+                ((Button)Run.Field(form, "btnAnuluj")).PerformClick();
+            });
+            var shown = Run.ClosingMessages(facade.Login);
+            typist.Join();
+            Assert.StartsWith("Niepoprawnie skonfigurowany serwer bazy danych.", Assert.Single(shown));
+            Assert.Equal(ConnectionState.Closed, state);
+            Assert.NotEqual(ConnectionState.Open, facade.connectionState);
+            typist = db.TypeLogin("anowak", "Tajne456");
             facade.Login();
             typist.Join();
             Assert.Equal(ConnectionState.Open, facade.connectionState);

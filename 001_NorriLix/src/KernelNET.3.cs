@@ -284,12 +284,12 @@ namespace NorriLix
             catch (SqlException e3)
             {
                 error = e3.Number;
-                return Convert.ToDateTime(0);
+                return new DateTime(0);
             }
             catch (Exception )
             {
                 error = -50;
-                return Convert.ToDateTime(0);
+                return new DateTime(0);
             }
 
             // Only the first column of the first row is used as the date.
@@ -297,7 +297,7 @@ namespace NorriLix
             {
                 return Convert.ToDateTime(dt.Rows[0][0]);
             }
-            return Convert.ToDateTime(0);
+            return new DateTime(0);
         }
 
         /// <summary>

@@ -29,6 +29,9 @@ namespace ZenriRel
             }
             else
             {
+                // as in ArchiDMSNET_Class.Connect, a login refused after the connection opened does not leave it open
+                if (kernel.connectionState == System.Data.ConnectionState.Open)
+                    kernel.sqlConnection.Close();
                 MessageBox.Show(desc, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

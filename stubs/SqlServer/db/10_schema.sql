@@ -1,8 +1,9 @@
 -- Tables of the stand-in's document database (SQLite). Column types follow SQL Server's,
 -- so that the stand-in sends them as the kernel reads them (uid as smallint, value as varbinary).
 
--- SQL logins of the server; a login whose db_user is NULL has no database user and runs as guest
-CREATE TABLE logins (loginname varchar(128), password varchar(128), db_user varchar(128));
+-- SQL logins of the server; a login whose db_user is NULL has no database user and runs as guest;
+-- view_server_state is what HAS_PERMS_BY_NAME(null, null, 'view server state') answers for the login
+CREATE TABLE logins (loginname varchar(128), password varchar(128), db_user varchar(128), view_server_state bit);
 CREATE TABLE sysusers (uid smallint, name varchar(128), isgroup bit);
 CREATE VIEW Vsysusers AS SELECT uid, name FROM sysusers WHERE isgroup = 0;
 CREATE VIEW Vsysusers_ALL AS SELECT uid, name, isgroup FROM sysusers;

@@ -40,9 +40,10 @@ namespace SqlServerStandIn
         [SqliteFunction(Name = "DB_NAME", Arguments = -1, FuncType = FunctionType.Scalar)]
         sealed class DbNameFunction : SqliteFunction { public override object Invoke(object[] args) { return DefaultName; } }
 
-        // every login of the stand-in may view server state
-        [SqliteFunction(Name = "HAS_PERMS_BY_NAME", Arguments = 3, FuncType = FunctionType.Scalar)]
-        sealed class HasPermsFunction : SqliteFunction { public override object Invoke(object[] args) { return 1; } }
+        // HAS_PERMS_BY_NAME(securable, class, permission) gets the asking login's view_server_state
+        // put before its arguments (see Translate): the one server permission the kernels ask for
+        [SqliteFunction(Name = "HAS_PERMS_BY_NAME", Arguments = 4, FuncType = FunctionType.Scalar)]
+        sealed class HasPermsFunction : SqliteFunction { public override object Invoke(object[] args) { return args[0]; } }
 
         static Database()
         {
@@ -114,8 +115,9 @@ namespace SqlServerStandIn
         static readonly Regex SetOption = new Regex(@"^\s*SET\s+(ARITHABORT|NOCOUNT|ANSI_\w+|QUOTED_IDENTIFIER|XACT_ABORT|CONCAT_NULL_YIELDS_NULL|IMPLICIT_TRANSACTIONS|TEXTSIZE|LANGUAGE|DATEFORMAT|DATEFIRST|LOCK_TIMEOUT|DEADLOCK_PRIORITY|TRANSACTION\s+ISOLATION\s+LEVEL)\b[^;]*;?", RegexOptions.IgnoreCase | RegexOptions.Multiline);
         static readonly Regex Schema = new Regex(@"\b(master\s*\.\s*)?dbo\s*\.\s*", RegexOptions.IgnoreCase);
         static readonly Regex NiladicUser = new Regex(@"(?<![\w.@\[])\buser\b(?!\s*[\(\]])", RegexOptions.IgnoreCase);
+        static readonly Regex HasPerms = new Regex(@"\bHAS_PERMS_BY_NAME\s*\(", RegexOptions.IgnoreCase);
 
-        /// <summary>T-SQL of the kernels' given text that SQLite lacks: SET options, schema prefixes, the niladic user.</summary>
+        /// <summary>T-SQL of the kernels' given text that SQLite lacks: SET options, schema prefixes, the niladic user, the login's permissions.</summary>
         static string Translate(string sql, Session s)
         {
             sql = SetOption.Replace(sql, "");
@@ -127,6 +129,7 @@ namespace SqlServerStandIn
                 if (part.StartsWith("'")) { sb.Append(part); continue; }
                 var t = Schema.Replace(part, "");
                 if (s != null) t = NiladicUser.Replace(t, "'" + s.DbUser.Replace("'", "''") + "'");
+                if (s != null) t = HasPerms.Replace(t, "HAS_PERMS_BY_NAME((SELECT view_server_state FROM logins WHERE lower(loginname) = lower('" + s.Login.Replace("'", "''") + "')), ");
                 sb.Append(t);
             }
             return sb.ToString();
