@@ -31,8 +31,8 @@ namespace Tests
             return facade;
         }
 
-        /// <summary>Types into the login dialog, once it is open, and presses OK.</summary>
-        public Thread TypeLogin(string user, string password)
+        /// <summary>Types into the login dialog, once it is open, presses OK, then does what follows on the dialog.</summary>
+        public Thread TypeLogin(string user, string password, Action<ZenriRel.frmLogin> then = null)
         {
             return Run.WhenShown<ZenriRel.frmLogin>(form =>
             {
@@ -41,6 +41,7 @@ namespace Tests
                 Run.Field(form, "txtLogin").Text = user;
                 Run.Field(form, "txtHaslo").Text = password;
                 ((Button)Run.Field(form, "btnOk")).PerformClick();
+                then?.Invoke(form);
             });
         }
 

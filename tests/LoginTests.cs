@@ -80,13 +80,8 @@ namespace Tests
             var facade = new ArchiDMSNET_Class();
             // a login the server refuses after opening the connection: the message, and no connection left open
             var state = ConnectionState.Open;
-            var typist = Run.WhenShown<ZenriRel.frmLogin>(form =>
+            var typist = db.TypeLogin("mzielinski", "Zielony321", form =>
             {
-                Run.Field(form, "txtSerwer").Text = db.Address;
-                Run.Field(form, "txtBaza").Text = "ADMS";
-                Run.Field(form, "txtLogin").Text = "mzielinski";
-                Run.Field(form, "txtHaslo").Text = "Zielony321";
-                ((Button)Run.Field(form, "btnOk")).PerformClick();
                 state = ArchiDMSNET_Class.kernel.connectionState;
                 ((Button)Run.Field(form, "btnAnuluj")).PerformClick();
             });
