@@ -108,7 +108,7 @@ namespace Tests
             string desc = ""; DataTable dt = null;
             Assert.Equal(3, k.Enumusersgroups(ref desc, ref dt, 1));
             Assert.Equal(new[] { "Geolodzy", "Mierniczowie", "db_owner" }, Col(dt, "name"));
-            Assert.Equal(6, k.Enumusersgroups(ref desc, ref dt, 0));
+            Assert.Equal(7, k.Enumusersgroups(ref desc, ref dt, 0));
         }
 
         [Fact]

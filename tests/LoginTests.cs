@@ -159,8 +159,10 @@ namespace Tests
             Assert.Equal("", desc);
             Assert.Equal(new[] { "401", "403", "405" }, dic.GetAdmsDictionary("zof", "POKLAD").Cast<string>().ToArray());
             Assert.Equal(new[] { "510", "512" }, dic.GetAdmsDictionary("BOR", "poklad").Cast<string>().ToArray());
-            // a dictionary without its node in settings.xml asks for attribute 0, which has no entries
-            Assert.Empty(dic.GetAdmsDictionary("BOR", "poziom"));
+            // a dictionary without its node in settings.xml is logged and gives nil
+            Assert.Null(dic.GetAdmsDictionary("BOR", "poziom"));
+            var lines = File.ReadAllLines(Path.Combine(Path.GetTempPath(), "AdmsDictionariesError_log.txt"));
+            Assert.EndsWith("Brak słownika BOR_poziom w pliku settings.xml.", lines[lines.Length - 1]);
             Assert.Equal(new[] { "Ściana 401/1", "Ściana 401/2" }, dic.MjzGetAdmsDictionary("sciany", "ZOF", "401", "N").Cast<string>().ToArray());
             Assert.Empty(dic.MjzUpdateDictEntriess("Ściana 401/2", "t"));
             Assert.Equal(new[] { "Ściana 401/1" }, dic.MjzGetAdmsDictionary("sciany", "ZOF", "401", "N").Cast<string>().ToArray());
@@ -188,18 +190,38 @@ namespace Tests
             finally { File.Move(settings + ".bak", settings); }
         }
 
-        [Fact]
-        public void WrongPasswordInSettingsIsLoggedAndCallsReturnNil()
+        [Theory]
+        [InlineData("adms_slowniki", "zle", "Login failed for user 'adms_slowniki'.")]
+        [InlineData("gosc", "Gosc789", "Nieudana próba logowania (nie odnaleziono użytkownika)")]
+        [InlineData("mzielinski", "Zielony321", "Niepoprawnie skonfigurowany serwer bazy danych.")]
+        public void RefusedLoginInSettingsIsLoggedAndCallsReturnNil(string login, string password, string expected)
         {
             var settings = Path.Combine(Run.Bin, "settings.xml");
             var good = File.ReadAllText(settings);
-            File.WriteAllText(settings, good.Replace("Slowniki2024", "zle"));
+            File.WriteAllText(settings, good.Replace("adms_slowniki", login).Replace("Slowniki2024", password));
             try
             {
                 string desc = "";
                 var dic = new Dictionaries(ref desc);
-                Assert.StartsWith("Login failed for user 'adms_slowniki'.", desc);
+                Assert.StartsWith(expected, desc);
+                // a login refused after the connection opened leaves no connection behind
                 Assert.Null(dic.GetAdmsDictionary("ZOF", "poklad"));
+            }
+            finally { File.WriteAllText(settings, good); }
+        }
+
+        [Fact]
+        public void SettingsValuesWithSeparatorsAndEscapesLogIn()
+        {
+            var settings = Path.Combine(Run.Bin, "settings.xml");
+            var good = File.ReadAllText(settings);
+            File.WriteAllText(settings, good.Replace("adms_slowniki", "adms_mapy").Replace("Slowniki2024", "Mapy;Szyb=1&amp;2"));
+            try
+            {
+                string desc = "";
+                var dic = new Dictionaries(ref desc);
+                Assert.Equal("", desc);
+                Assert.Equal(new[] { "401", "403", "405" }, dic.GetAdmsDictionary("ZOF", "poklad").Cast<string>().ToArray());
             }
             finally { File.WriteAllText(settings, good); }
         }

@@ -46,21 +46,20 @@ namespace AdmsDictionaries
             {
                 if (childNode.Name == "server")
                 {
-                    // InnerXml keeps entity escaping, e.g. "a&amp;b" stays as written rather than
-                    // being decoded to "a&b".
-                    Server = childNode.InnerXml;
+                    // InnerText decodes entity escaping, e.g. "a&amp;b" gives "a&b".
+                    Server = childNode.InnerText;
                 }
                 else if (childNode.Name == "database")
                 {
-                    Database = childNode.InnerXml;
+                    Database = childNode.InnerText;
                 }
                 else if (childNode.Name == "login")
                 {
-                    Login = childNode.InnerXml;
+                    Login = childNode.InnerText;
                 }
                 else if (childNode.Name == "pass")
                 {
-                    Pass = childNode.InnerXml;
+                    Pass = childNode.InnerText;
                 }
             }
 
@@ -108,11 +107,16 @@ namespace AdmsDictionaries
             {
                 if (childNode.Name == piona)
                 {
-                    // With no matching node AttribID stays 0 and the query runs with it;
-                    // non-numeric text throws FormatException.
+                    // Non-numeric text throws FormatException.
                     AttribID = Convert.ToInt32(childNode.InnerXml);
                     break;
                 }
+            }
+            // With no matching node the missing mapping is logged and nil is returned.
+            if (AttribID == 0)
+            {
+                this.AddLog("Brak słownika " + piona + " w pliku settings.xml.");
+                return null;
             }
 
             string desc = string.Empty;

@@ -196,31 +196,36 @@ namespace NorriLix
             DBName = baza;
             pwd = haslo;
 
-            // Values are concatenated unescaped, so a ';' inside server, database, user or
-            // password splits them into extra connection string keys.
-            string connStr = "server=" + serwer + ";" + "database=" + baza + ";";
+            // The builder quotes each value, so a ';' or '=' inside server, database, user or
+            // password stays part of that value.
+            SqlConnectionStringBuilder connStr = new SqlConnectionStringBuilder();
+            connStr.DataSource = serwer;
+            connStr.InitialCatalog = baza;
 
             if (TrustNT == false)
             {
-                connStr = connStr + "uid=" + uzytkownik + ";" + "pwd=" + haslo + ";";
+                connStr.UserID = uzytkownik;
+                connStr.Password = haslo;
                 DbLogin = uzytkownik;
             }
             else
             {
-                connStr = connStr + "Integrated Security=true;";
+                connStr.IntegratedSecurity = true;
                 // With integrated security the login recorded is the Windows account running the
                 // process, e.g. DOMAIN\name, not the uzytkownik argument.
                 DbLogin = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
             }
 
-            connStr = connStr + "Connect Timeout=30;";
+            connStr.ConnectTimeout = 30;
 
             // dodaj nazwe uzywanej aplikacji
-            connStr = connStr + "Application Name=ArchiDeMeS - System zarzadzania dokumentacja (tortelor)";
+            connStr.ApplicationName = "ArchiDeMeS - System zarzadzania dokumentacja (tortelor)";
 
             try
             {
-                sqlConnection = new SqlConnection(connStr);
+                // A connection left from an earlier Connect is closed before it is replaced.
+                if (sqlConnection != null) sqlConnection.Close();
+                sqlConnection = new SqlConnection(connStr.ConnectionString);
                 sqlConnection.Open();
                 // The same SqlCommand is kept in myCommand and reused by every later call; each
                 // caller must reset CommandText, CommandType and Parameters before running it.
@@ -245,6 +250,7 @@ namespace NorriLix
                 else
                 {
                     dr.Close();
+                    sqlConnection.Close();
                     desc = "Nieudana próba logowania (nie odnaleziono użytkownika)";
                     return (-1);
                 }
@@ -265,11 +271,13 @@ namespace NorriLix
                     if (dr.Read() == false)
                     {
                         desc = "Niepoprawnie skonfigurowany serwer bazy danych.\r\nSkontaktuj się z administratorem.";
+                        sqlConnection.Close();
                         return (-2);
                     }
                     else if (dr.HasRows == false)
                     {
                         desc = "Niepoprawnie skonfigurowany serwer bazy danych.\r\nSkontaktuj się z administratorem.";
+                        sqlConnection.Close();
                         return (-2);
                     }
                     else
@@ -280,6 +288,7 @@ namespace NorriLix
                         if (temp == 0)
                         {
                             desc = "Niepoprawnie skonfigurowany serwer bazy danych.\r\nSkontaktuj się z administratorem.";
+                            sqlConnection.Close();
                             return (-2);
                         }
                     }
@@ -289,6 +298,7 @@ namespace NorriLix
                     // The inner catch returns -1, so only failures outside this block reach the
                     // outer catch and give -10.
                     desc = e.Message;
+                    sqlConnection.Close();
                     return (-1);
                 }
                 finally
@@ -302,8 +312,9 @@ namespace NorriLix
             catch (System.Exception e)
             {
                 // Error codes: 0 success, -1 user not found or check query failed, -2 server lacks
-                // the permission, -10 connect or setup failed.
+                // the permission, -10 connect or setup failed. Each failure closes the connection.
                 desc = e.Message;
+                if (sqlConnection != null) sqlConnection.Close();
                 return (-10);
             }
 

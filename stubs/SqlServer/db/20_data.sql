@@ -1,8 +1,8 @@
 -- Sample rows of the stand-in's document database.
 INSERT INTO logins VALUES ('jkowalski', 'Haslo123!', 'jkowalski', 1), ('anowak', 'Tajne456', 'anowak', 1),
   ('adms_slowniki', 'Slowniki2024', 'adms_slowniki', 1), ('adms_log', '<password>', 'adms_log', 1), ('gosc', 'Gosc789', NULL, 1),
-  ('mzielinski', 'Zielony321', 'mzielinski', 0);
-INSERT INTO sysusers VALUES (1, 'dbo', 0), (5, 'jkowalski', 0), (6, 'anowak', 0), (7, 'adms_slowniki', 0), (8, 'adms_log', 0), (9, 'mzielinski', 0), (16384, 'db_owner', 1),
+  ('mzielinski', 'Zielony321', 'mzielinski', 0), ('adms_mapy', 'Mapy;Szyb=1&2', 'adms_mapy', 1);
+INSERT INTO sysusers VALUES (1, 'dbo', 0), (5, 'jkowalski', 0), (6, 'anowak', 0), (7, 'adms_slowniki', 0), (8, 'adms_log', 0), (9, 'mzielinski', 0), (10, 'adms_mapy', 0), (16384, 'db_owner', 1),
   (16390, 'Mierniczowie', 1), (16391, 'Geolodzy', 1);
 INSERT INTO sysmembers VALUES (16390, 5), (16390, 6), (16391, 6);
 
