@@ -21,7 +21,7 @@ namespace Tests
         readonly DatabaseFixture db;
         public AcadLispTests(DatabaseFixture db) { this.db = db; }
 
-        static Host Load() { return new Host(Path.Combine(Run.Bin, "AdmsLispAcad.dll")); }
+        static Host Load() { Run.NoSharedKernel(); return new Host(Path.Combine(Run.Bin, "AdmsLispAcad.dll")); }
         static string Call(Host h, string name, params string[] args) { return Host.ToLisp(h.CallLisp(name, args.Select(Host.Argument).ToArray())); }
         string Session(string login, string password, string doc) { return db.Address + ";ADMS;" + login + ";" + password + ";0;" + doc; }
 
@@ -110,6 +110,7 @@ namespace Tests
         [Fact]
         public void SessionDataAndDictionaries()
         {
+            Run.NoSharedKernel();
             var h = new TeighaHost.Host(Path.Combine(Run.Bin, "AdmsLispTeigha.dll"));
             string Call(string name, params string[] args) => TeighaHost.Host.ToLisp(h.CallLisp(name, args.Select(TeighaHost.Host.Argument).ToArray()));
             using (TeighaHost.Host.Session(db.Address + ";ADMS;jkowalski;Haslo123!;0;1001"))

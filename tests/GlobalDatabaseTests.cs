@@ -72,7 +72,11 @@ namespace Tests
         public void FormTextsAreStoredAndReadBackInTheCurrentLanguage()
         {
             string desc = ""; DataTable dt = null;
-            Global.GenerateXML(new ZenriRel.frmLogin(ArchiDMSNET_Class.kernel));
+            // captions with a mnemonic ampersand are stored as text
+            var login = new ZenriRel.frmLogin(ArchiDMSNET_Class.kernel);
+            Run.Field(login, "btnOk").Text = "&OK";
+            Run.Field(login, "lblBaza").Text = "&Baza danych:";
+            Global.GenerateXML(login);
             var xml = new XmlDocument();
             xml.LoadXml(ArchiDMSNET_Class.kernel.GetLocalization_XML(ref desc, ref dt, "frmLogin"));
             Assert.Equal("Serwer:", xml.SelectSingleNode("//wiersz[identyfikator='lblSerwer']/tekst_1").InnerXml);
@@ -92,6 +96,8 @@ namespace Tests
                 Assert.Equal("Server:", Run.Field(form, "lblSerwer").Text);
                 // an empty text of the language falls back to tekst_0
                 Assert.Equal("Anuluj", Run.Field(form, "btnAnuluj").Text);
+                Assert.Equal("&OK", Run.Field(form, "btnOk").Text);
+                Assert.Equal("&Baza danych:", Run.Field(form, "lblBaza").Text);
             }
             finally { ArchiDMSNET_Class.language_id = 0; }
 
@@ -231,6 +237,12 @@ namespace Tests
             // entries without a group are roots
             form.Initialize(301, 0, new Hashtable(), grid, (DataGridViewTextBoxCell)grid["DispValue", 2], 0);
             Assert.Equal(new[] { "sytuacyjna", "wysokościowa" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+            // closing by the user only hides the form, for its next use; the application's exit closes it
+            form.Close();
+            Assert.False(form.IsDisposed);
+            var atExit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+            typeof(frmSetAttribs).GetMethod("frmSetAttribs_FormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, atExit });
+            Assert.False(atExit.Cancel);
         }
 
         [Fact]
@@ -252,6 +264,14 @@ namespace Tests
             form.Initialize(213, 1, new Hashtable(), grid, (DataGridViewTextBoxCell)grid["DispValue", 1], 0);
             tree.Nodes[0].Checked = true;
             Assert.True(tree.Nodes[0].Nodes.Cast<TreeNode>().All(n => n.Checked));
+            // the same text checked in two groups is one value
+            table.Rows.Add(302, "W-2", "=", 2, false, "Wyrobisko");
+            form.Show();
+            form.Initialize(302, 1, new Hashtable { { "W-2", "13" } }, grid, (DataGridViewTextBoxCell)grid["DispValue", 4], 0);
+            foreach (TreeNode entry in tree.Nodes.Cast<TreeNode>().SelectMany(g => g.Nodes.Cast<TreeNode>()))
+                entry.Checked = entry.Text == "W-1";
+            ((Button)Run.Field(form, "btnOk")).PerformClick();
+            Assert.Equal(new[] { "W-1" }, table.Rows.Cast<DataRow>().Where(r => (int)r["attrib_id"] == 302).Select(r => r["DispValue"]).ToArray());
         }
 
         static DataSet PerLanguage()
@@ -293,6 +313,19 @@ namespace Tests
             panel.Controls["textbox_0"].Text = "401";
             ((Button)Run.Field(form, "btnOk")).PerformClick();
             Assert.Equal(new[] { "401", "401" }, ds.Tables.Cast<DataTable>().Select(t => t.Rows[0]["DispValue"].ToString()).ToArray());
+
+            // a language not loaded yet gets the default value in the edited row
+            ds = PerLanguage();
+            ds.Tables.Remove("1");
+            ds.Tables["0"].Rows.Add(0, "Mapa poziomu");
+            form = new frmSetAttribsText();
+            form.Initialize(ds, 1, "Level map");
+            form.Show();
+            panel = (TableLayoutPanel)Run.Field(form, "tableLayoutPanel1");
+            Assert.Equal("Level map", panel.Controls["textbox_1"].Text);
+            panel.Controls["textbox_1"].Text = "Level map 900";
+            ((Button)Run.Field(form, "btnOk")).PerformClick();
+            Assert.Equal("Level map 900", ds.Tables["1"].Rows[1]["DispValue"]);
         }
 
         [Fact]
@@ -308,6 +341,15 @@ namespace Tests
             int cached = Global.icons.Images.Count;
             Assert.Equal(new Size(16, 16), Get(".nieznane", 0).Size);
             Assert.Equal(cached, Global.icons.Images.Count);
+            // a file type whose DefaultIcon key has no value
+            using (var type = Registry.ClassesRoot.CreateSubKey(".bezikony")) type.SetValue("", "BezIkony.Plik");
+            Registry.ClassesRoot.CreateSubKey(@"BezIkony.Plik\DefaultIcon").Close();
+            try { Assert.Equal(new Size(16, 16), Get(".bezikony", 0).Size); }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(".bezikony", false);
+                Registry.ClassesRoot.DeleteSubKeyTree("BezIkony.Plik", false);
+            }
         }
     }
 }

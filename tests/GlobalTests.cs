@@ -34,6 +34,7 @@ namespace Tests
         [Fact]
         public void GetPaperNameDropsArchiwumAndPadsTheCount()
         {
+            Run.NoSharedKernel();
             new ArchiDMSNET_Class();
             ArchiDMSNET_Class.kernel.DataBaseName = "DB";
             Global.DocMaxLen = 64;
@@ -82,6 +83,7 @@ namespace Tests
         [Fact]
         public void LoadIconsLoadsTheResourceImagesUnderMono()
         {
+            Run.NoSharedKernel();
             new ArchiDMSNET_Class();
             // without a database the images of the resources are all in before the database's own are asked for
             Assert.ThrowsAny<Exception>(() => Global.LoadIcons());

@@ -60,6 +60,14 @@ namespace Tests
             return t;
         }
 
+        /// <summary>The library as a newly started program finds it: the kernel its facades share is closed and gone.</summary>
+        public static void NoSharedKernel()
+        {
+            if (NorriLix.ArchiDMSNET_Class.kernel != null && NorriLix.ArchiDMSNET_Class.kernel.connectionState == System.Data.ConnectionState.Open)
+                NorriLix.ArchiDMSNET_Class.kernel.DisConnect();
+            NorriLix.ArchiDMSNET_Class.kernel = null;
+        }
+
         public static Control Field(Form form, string name)
         {
             return (Control)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);

@@ -67,6 +67,18 @@ namespace Tests
             Assert.Equal(-2, k.GetCaseStatus(ref desc, ref dt, 4242));
             Assert.Equal(-100, k.GetCaseStatus(ref desc, ref dt, "sprawa"));
             Assert.NotEqual("", desc);
+            // a document in no closed case: the status text stays NULL
+            desc = ""; int wynik = -1; string blad = "x";
+            Assert.True(k.IsLinkSprOpen(ref desc, ref wynik, ref blad, 1001), desc);
+            Assert.Equal(0, wynik);
+            Assert.Equal("", blad);
+            // the row version written back by a rename is the one the next rename sends
+            k.ExecuteQuery(ref desc, ref dt, "select TStamp from CASECases where Object_ID = 3001");
+            var stamp = (byte[])dt.Rows[0][0];
+            Assert.True(k.UpdateCaseinfo1(ref desc, ref wynik, 3001, "SPR-PP-01 (poprawiona)", stamp), desc);
+            Assert.Equal(0, wynik);
+            Assert.True(k.UpdateCaseinfo1(ref desc, ref wynik, 3001, "SPR-PP-01", stamp), desc);
+            Assert.Equal(0, wynik);
         }
 
         [Fact]
@@ -83,6 +95,11 @@ namespace Tests
         {
             var k = Kernel();
             string desc = ""; int wynik = -1;
+            // a length that is no number is reported like the call's own errors
+            k.CreateSequence(ref desc, ref wynik, "Z", "", 1, 1, "", 1, "+0", "2a");
+            Assert.Equal(-100, wynik);
+            Assert.NotEqual("", desc);
+            desc = "";
             Assert.Equal("Z/MP", k.GetObjectSeqName(ref desc, ref wynik, 1001, "", "/"));
             Assert.Equal(0, wynik);
             Assert.Equal(@"B\MPZ", k.GetObjectSeqName(ref desc, ref wynik, 0, @"200\210", @"\"));
@@ -109,6 +126,13 @@ namespace Tests
             Assert.Equal(3, k.Enumusersgroups(ref desc, ref dt, 1));
             Assert.Equal(new[] { "Geolodzy", "Mierniczowie", "db_owner" }, Col(dt, "name"));
             Assert.Equal(7, k.Enumusersgroups(ref desc, ref dt, 0));
+            // an SQL error other than 15023 is a failure too
+            int wynik = 0;
+            k.CreateUserGroup(ref desc, ref wynik, "Geodeci");
+            Assert.Equal(-100, wynik);
+            wynik = 0;
+            k.ChangeUserSettings(ref desc, ref wynik, 5, "jkowalski", "", "", "", 31);
+            Assert.Equal(-100, wynik);
         }
 
         [Fact]

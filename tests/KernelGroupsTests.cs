@@ -116,6 +116,9 @@ namespace Tests
             Assert.Equal(1, k.CheckApprovingAbility(ref desc, ref dt, 1002));
             Assert.Equal(new[] { "MP-ZOF-401-001" }, Col(dt, "Name"));
             Assert.Equal(0, k.CheckApprovingAbility(ref desc, ref dt, 1001));
+            // the approving user and the approval's origin reach the procedure
+            Assert.Equal(1, k.CM_Approve(ref desc, ref dt, 1002, "01", 1, 2, "bez uwag", 6, "K"));
+            Assert.Equal(new[] { "6:K" }, dt.Rows.Cast<DataRow>().Select(r => r["User_ID"] + ":" + r["AppOrign"]).ToArray());
         }
 
         [Fact]
@@ -139,6 +142,15 @@ namespace Tests
             Assert.Equal(new[] { "Mapa poziomu" }, Col(dt, "title"));
             Assert.True(k.GetClassInfo(ref desc, ref dt, 10, 1));
             Assert.Equal(new[] { "Seam map" }, Col(dt, "title"));
+            // a case class asked for by name is one the user may create cases in, in the session language
+            Assert.Equal(1, k.GetClassTree(ref desc, ref dt, 1, 1, "pisma"));
+            Assert.Equal(new[] { "Pisma przychodzące" }, Col(dt, "title"));
+            Assert.Equal(0, k.GetClassTree(ref desc, ref dt, 1, 1, "skargi"));
+            // a failed call keeps its error code
+            int wynik = 0;
+            k.AddDocClassAttrib(ref desc, ref wynik, 11, "Uwagi", 0, "", 0, 0, "", 0, 0, 0);
+            Assert.Equal(-100, wynik);
+            Assert.StartsWith("Could not find stored procedure", desc);
         }
 
         [Fact]

@@ -39,6 +39,10 @@ namespace Tests
             Assert.Equal(64, Global.DocMaxLen);
             Assert.True(Global.icons.Images.ContainsKey("101"));
             Assert.True(Global.icons.Images.ContainsKey("grupa"));
+            // another facade of the same program shares the open connection
+            var second = new ArchiDMSNET_Class();
+            Assert.Equal(ConnectionState.Open, facade.connectionState);
+            Assert.Equal("jkowalski", second.UserName);
             using (var c = new SqlConnection("server=" + db.Address + ";database=ADMS;uid=adms_log;pwd=<password>"))
             {
                 c.Open();
@@ -77,6 +81,7 @@ namespace Tests
         [Fact]
         public void LoginDialogTypedIntoConnects()
         {
+            Run.NoSharedKernel();
             var facade = new ArchiDMSNET_Class();
             // a login the server refuses after opening the connection: the message, and no connection left open
             var state = ConnectionState.Open;

@@ -47,8 +47,9 @@ namespace NorriLix
 
                 RegistryKey DefKey = BaseKey.OpenSubKey(result.ToString() + "\\DefaultIcon");
 
+                // A DefaultIcon key without a default value gives "".
                 if (DefKey != null)
-                  return DefKey.GetValue("").ToString().Replace("\"", "");
+                  return Convert.ToString(DefKey.GetValue("")).Replace("\"", "");
                 else
                 {
                     RegistryKey ClsIdKey = BaseKey.OpenSubKey(result.ToString() + "\\CLSID");
@@ -68,7 +69,7 @@ namespace NorriLix
                             DefKey = BaseKey.OpenSubKey("Wow6432Node\\CLSID\\" + result2.ToString() + "\\DefaultIcon");
 
                         if (DefKey != null)
-                            return DefKey.GetValue("").ToString().Replace("\"", "");
+                            return Convert.ToString(DefKey.GetValue("")).Replace("\"", "");
                         else
                             return "";
                     }
@@ -148,8 +149,10 @@ namespace NorriLix
 
                     app = (Bitmap)Global.icons.Images["WIELE"];
 
+                    IntPtr hWiele = app.GetHicon();
                     Global.icons.Images.Add(ext + ".2", AddIconOverlay(returnIco, 
-                        Icon.FromHandle(app.GetHicon())));
+                        Icon.FromHandle(hWiele)));
+                    DestroyIcon(hWiele);
                 }
 
                 return returnIco;
@@ -201,7 +204,8 @@ namespace NorriLix
 
         /// <summary>
         /// Draws the overlay on top of the main image into a 16x16 bitmap, so both are cut to that
-        /// size at the origin.
+        /// size at the origin. The returned icon is a copy; the drawing objects and the native
+        /// handle are released here.
         /// </summary>
         public static Icon AddIconOverlay(Icon mainIcon, Icon overlayIcon)
         {
@@ -214,8 +218,15 @@ namespace NorriLix
             graphics.DrawImage(i16, new Point(0, 0));
             graphics.DrawImage(i32, new Point(0, 0));
             graphics.Save();
+            graphics.Dispose();
+            i16.Dispose();
+            i32.Dispose();
 
-            return Icon.FromHandle(oBitmap.GetHicon());
+            IntPtr hIcon = oBitmap.GetHicon();
+            Icon returnIco = (Icon)Icon.FromHandle(hIcon).Clone();
+            DestroyIcon(hIcon);
+            oBitmap.Dispose();
+            return returnIco;
         }
 
         #endregion
@@ -223,8 +234,8 @@ namespace NorriLix
         #region ExtractIconFromFile
 
         /// <summary>
-        /// Always extracts index 0 of the file named in fileAndParam; the index that is parsed is
-        /// not used. Returns null when nothing is read.
+        /// Extracts the icon of the file at the index named in fileAndParam. Returns null when
+        /// nothing is read.
         /// </summary>
         public static Icon ExtractIconFromFile(string fileAndParam, bool isLarge)
         {
@@ -238,9 +249,9 @@ namespace NorriLix
 
                 // The unused size goes into hDummy so both handles can be released.
                 if (isLarge)
-                    readIconCount = ExtractIconEx(embeddedIcon.FileName, 0, hIconEx, hDummy, 1);
+                    readIconCount = ExtractIconEx(embeddedIcon.FileName, embeddedIcon.IconIndex, hIconEx, hDummy, 1);
                 else
-                    readIconCount = ExtractIconEx(embeddedIcon.FileName, 0, hDummy, hIconEx, 1);
+                    readIconCount = ExtractIconEx(embeddedIcon.FileName, embeddedIcon.IconIndex, hDummy, hIconEx, 1);
 
                 if (readIconCount > 0 && hIconEx[0] != IntPtr.Zero)
                 {

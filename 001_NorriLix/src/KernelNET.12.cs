@@ -38,11 +38,12 @@ namespace NorriLix
             catch (System.Data.SqlClient.SqlException ex)
             {
                 desc = ex.Message;
-                // Only SQL error 15023 sets wynik, to -15023, which keeps it apart from the
-                // generic -100. Any other SQL error sets only desc and leaves wynik as the caller
-                // passed it in.
+                // SQL error 15023 sets wynik to -15023, which keeps it apart from the generic
+                // -100 that any other SQL error sets.
                 if (ex.Number == 15023)
                     wynik = -ex.Number;
+                else
+                    wynik = -100;
             }
             catch (System.Exception ex)
             {
@@ -122,10 +123,12 @@ namespace NorriLix
             catch (System.Data.SqlClient.SqlException ex)
             {
                 desc = ex.Message;
-                // As in ChangeUserSettings, only SQL error 15023 is mapped, to -15023. Other SQL
-                // errors leave wynik unchanged.
+                // As in ChangeUserSettings, SQL error 15023 is mapped to -15023 and other SQL
+                // errors to -100.
                 if (ex.Number == 15023)
                     wynik = -ex.Number;
+                else
+                    wynik = -100;
             }
             catch (System.Exception ex)
             {
@@ -204,14 +207,17 @@ namespace NorriLix
             {
                 desc = ex.Message;
                 wynik = -100;
+                return;
             }
             catch (System.Exception ex)
             {
                 desc = ex.Message;
                 wynik = -100;
+                return;
             }
-            // wynik comes only from the Attrib_ID column of the first row. No rows, or a NULL
-            // there, gives 0. For example, a first row with Attrib_ID 57 gives wynik = 57.
+            // After a successful call wynik comes only from the Attrib_ID column of the first
+            // row. No rows, or a NULL there, gives 0. For example, a first row with Attrib_ID 57
+            // gives wynik = 57.
             if (dt.Rows.Count == 0)
             {
                 wynik = 0;

@@ -223,14 +223,15 @@ namespace NorriLix
       {
         desc = exe.Message;
         wynik = -100;
+        return Syswynik;
       }
       catch (Exception ex)
       {
         desc = ex.Message;
         wynik = -100;
+        return Syswynik;
       }
-      // This check runs even after an exception, so an empty table overwrites -100 with -1.
-      // Callers cannot tell a failed call from a class with no privileges.
+      // A failed call returned above with -100, so -1 here means a class with no privileges.
       if (dt.Rows.Count == 0)
       {
         inherited = false;
@@ -254,8 +255,7 @@ namespace NorriLix
         }
       }
       // The caller gets the procedure's return code, while wynik holds the privilege from the
-      // first row or -1. If the call throws, Syswynik stays 0 and -100 is replaced by -1, because
-      // a throw leaves the table with no rows.
+      // first row or -1. If the call throws, Syswynik stays 0 and wynik is -100.
       return Syswynik;
     }
 

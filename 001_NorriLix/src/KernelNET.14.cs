@@ -71,9 +71,15 @@ namespace NorriLix {
                 param = myCommand.Parameters.Add("@Dlugosc", SqlDbType.Int, 4);
                 param.Direction = ParameterDirection.Input;
                 // A length that is not numeric, for example "2a", makes Convert.ToInt32 throw
-                // FormatException. This call is also outside the try, so the exception reaches the
-                // caller instead of setting wynik = -100.
-                param.Value = Convert.ToInt32(Dlugosc);
+                // FormatException, which sets wynik = -100 like the errors of the call itself.
+                try {
+                    param.Value = Convert.ToInt32(Dlugosc);
+                }
+                catch (Exception ex) {
+                    desc = ex.Message;
+                    wynik = -100;
+                    return;
+                }
 
                 param = myCommand.Parameters.Add("@Sep1", SqlDbType.VarChar, 5);
                 param.Direction = ParameterDirection.Input;

@@ -479,8 +479,8 @@ namespace NorriLix
 			myCommand.Parameters.Add("RETURN_VALUE" ,SqlDbType.Int ).Direction = ParameterDirection.ReturnValue; 
 			myCommand.Parameters.Add("@Object_ID"	,SqlDbType.Int,4		).Value=Object_ID;
 			myCommand.Parameters.Add("@User_Id"		,SqlDbType.Int).Value=usrID;
-			// The timestamp is InputOutput, yet the value written back by the procedure is never
-			// copied to the caller's TStamp array.
+			// The timestamp is InputOutput; after a successful call the value written back by the
+			// procedure is copied to the caller's TStamp array.
 			SqlParameter tsParam=myCommand.Parameters.Add("@TStamp"		,SqlDbType.Binary,8		);tsParam.Direction=ParameterDirection.InputOutput;tsParam.Value=TStamp;
 			myCommand.Parameters.Add("@CurrentPath"	,SqlDbType.VarChar,255		).Value=CurrentPath;
 			// Always sends 1 here, so every change made through this method asks the procedure to
@@ -507,6 +507,7 @@ namespace NorriLix
 				desc=e.Message; 
 				return -1; 
 			}
+			(tsParam.Value as byte[])?.CopyTo(TStamp, 0);
 			return (int)myCommand.Parameters["RETURN_VALUE"].Value;
 		}
 
@@ -855,7 +856,7 @@ namespace NorriLix
 			myCommand.Parameters.Add("@Object_Id"					,SqlDbType.Int,4				).Value=Object_Id;
 			SqlParameter p1;
 			p1 = myCommand.Parameters.Add("@Revision",SqlDbType.VarChar,8);
-			p1.Direction = ParameterDirection.Output;
+			p1.Direction = ParameterDirection.InputOutput;
 			p1.Value=Revision;
 
 			try 

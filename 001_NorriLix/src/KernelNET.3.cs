@@ -351,12 +351,17 @@ namespace NorriLix
             catch (Exception e)
             { desc = e.Message; return ""; }
             // "-1" is returned when the procedure yields no row. An empty string is returned only
-            // when execution throws.
+            // when execution or reading the row throws.
             res = "-1";
-            if (dr.Read())
+            try
             {
-                res = dr.GetString(0);
+                if (dr.Read())
+                {
+                    res = dr.GetString(0);
+                }
             }
+            catch (Exception e)
+            { dr.Close(); desc = e.Message; return ""; }
             // The reader must be closed before RETURN_VALUE is read, because ADO.NET fills return
             // and output parameters only after the reader closes.
             dr.Close();

@@ -797,6 +797,12 @@ namespace NorriLix
             parameter4.Value = Object_ID;
             SqlParameter parameter5 = this.myCommand.Parameters.Add("@Opinion", SqlDbType.VarChar, 1000);
             parameter5.Value = Opinion;
+            // @Blob_ID is added only for a positive id, so 0 means no attached file.
+            if (Blob_ID > 0)
+            {
+                SqlParameter parameter6 = this.myCommand.Parameters.Add("@Blob_ID", SqlDbType.Int, 4);
+                parameter6.Value = Blob_ID;
+            }
 
             try
             {

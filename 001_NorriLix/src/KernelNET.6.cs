@@ -361,9 +361,17 @@ namespace NorriLix
             {
                 SqlParameter lParam6 = this.myCommand.Parameters.Add("@NewDeadline", System.Data.SqlDbType.DateTime, 8);
                 lParam6.Direction = ParameterDirection.Input;
-                // DateTime.Parse runs before the try block, so a string that does not parse throws
-                // to the caller instead of setting desc.
-                lParam6.Value =DateTime.Parse(NewDeadline);
+                // A string that does not parse sets desc and -1, like the call's own errors.
+                try
+                {
+                    lParam6.Value =DateTime.Parse(NewDeadline);
+                }
+                catch (System.FormatException exc)
+                {
+                    desc = exc.Message;
+                    wynik = -1;
+                    return wynik;
+                }
                 SqlParameter lParam7 = this.myCommand.Parameters.Add("@DeadlineComment", System.Data.SqlDbType.VarChar, 220);
                 lParam7.Direction = ParameterDirection.Input;
                 lParam7.Value = DeadlineComment;
@@ -443,7 +451,16 @@ namespace NorriLix
             {
                 SqlParameter lParam6 = this.myCommand.Parameters.Add("@NewDeadline", System.Data.SqlDbType.DateTime, 8);
                 lParam6.Direction = ParameterDirection.Input;
-                lParam6.Value = DateTime.Parse(NewDeadline);
+                try
+                {
+                    lParam6.Value = DateTime.Parse(NewDeadline);
+                }
+                catch (System.FormatException exc)
+                {
+                    desc = exc.Message;
+                    wynik = -1;
+                    return wynik;
+                }
                 SqlParameter lParam7 = this.myCommand.Parameters.Add("@DeadlineComment", System.Data.SqlDbType.VarChar, 220);
                 lParam7.Direction = ParameterDirection.Input;
                 lParam7.Value = DeadlineComment;

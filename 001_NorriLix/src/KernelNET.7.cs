@@ -36,12 +36,11 @@ namespace NorriLix
 
                     if (ShowCaseName != "")
                     {
-                        // The trailing "OR AC.Name = Upper(@ShowCaseName)" binds after the whole
-                        // AND chain, so a class whose name matches is returned whatever its
-                        // language, Showtype or user rights.
+                        // The trailing "AND AC.Name = Upper(@ShowCaseName)" narrows the classes the
+                        // user may use in this language and Showtype to the one with that name.
                         cmd = "SELECT * FROM CX_ClassTreeView AC INNER JOIN CASEClassExtendProp CP ON (AC.Class_id = CP.Class_id) " +
                                " INNER JOIN VUsersCreateCase V ON (V.Class_id = CP.Class_id) WHERE AC.Language_id =" + ArchiDMSNET_Class.language_id + " AND AC.Showtype <> '" + Showtype + "' AND (V.user_id = '" + ArchiDMSNET_Class.kernel.usrID + "' OR (V.user_id IN (SELECT groupuid FROM sysmembers WHERE memberuid = '" + ArchiDMSNET_Class.kernel.usrID + "')))" + 
-                               " OR AC.Name = Upper(@ShowCaseName) " +
+                               " AND AC.Name = Upper(@ShowCaseName) " +
                                " ORDER BY AC.Class_ID";
                         // The null-coalescing branch never applies here, because this line only
                         // runs when ShowCaseName is not empty; a null ShowCaseName also reaches

@@ -982,9 +982,8 @@ namespace NorriLix
             {
                 myCommand.ExecuteNonQuery();
                 wynik = (int)myCommand.Parameters["RETURN_VALUE"].Value;
-                // If the procedure leaves @Blad as NULL, its value is DBNull and this cast throws;
-                // the catch below then turns it into -100 and false.
-                blad = (string)myCommand.Parameters["@Blad"].Value;
+                // If the procedure leaves @Blad as NULL, its value is DBNull, which gives "".
+                blad = Convert.ToString(myCommand.Parameters["@Blad"].Value);
             }
             catch (SqlException sqle)
             {

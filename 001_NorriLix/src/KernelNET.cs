@@ -175,22 +175,27 @@ namespace NorriLix {
 			SrvName = serwer;
 			DBName = baza;
             pwd = haslo;
-			string strConnection = "server=" + serwer + ";" +  "database=" + baza + ";";
+            // The builder quotes each value, so a ';' or '=' in a user name or password stays part
+            // of it.
+			SqlConnectionStringBuilder strConnection = new SqlConnectionStringBuilder();
+			strConnection.DataSource = serwer;
+			strConnection.InitialCatalog = baza;
 			if(!TrustNT)
 			{
-				strConnection += "uid=" + uzytkownik + ";pwd=" + haslo + ";";
+				strConnection.UserID = uzytkownik;
+				strConnection.Password = haslo;
 				DbLogin = uzytkownik;
 			}
 			else
 			{
-                strConnection += "Integrated Security=true;";
+                strConnection.IntegratedSecurity = true;
                 DbLogin = WindowsIdentity.GetCurrent().Name;
              }
-			strConnection += "Connect Timeout=30;";
-            strConnection += "Application Name=ArchiDeMeS - System zarzadzania dokumentacja (tortelor)";
+			strConnection.ConnectTimeout = 30;
+            strConnection.ApplicationName = "ArchiDeMeS - System zarzadzania dokumentacja (tortelor)";
             try
             {
-                sqlConnection = new System.Data.SqlClient.SqlConnection(strConnection);
+                sqlConnection = new System.Data.SqlClient.SqlConnection(strConnection.ConnectionString);
                 sqlConnection.Open();
                 // ARITHABORT is a session setting, so it stays on for every later command on this
                 // connection.
@@ -210,7 +215,10 @@ namespace NorriLix {
                     usrID = myReader.GetInt16(myReader.GetOrdinal("uid"));
                     usr = myReader.GetString(myReader.GetOrdinal("name"));
                     myReader.Close();
-                    GetFileSrv(ref desc, ref sSrv_, ref sDir_, ref byIIS_, ref sUNCPath_);
+                    if (!GetFileSrv(ref desc, ref sSrv_, ref sDir_, ref byIIS_, ref sUNCPath_))
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
@@ -347,19 +355,22 @@ namespace NorriLix {
             DBName = baza;
             DbLogin = uzytkownik;
             pwd = haslo;
-            string strConnection = "server=" + serwer + ";" + "database=" + baza + ";";
+            SqlConnectionStringBuilder strConnection = new SqlConnectionStringBuilder();
+            strConnection.DataSource = serwer;
+            strConnection.InitialCatalog = baza;
             if (!TrustNT)
             {
-                strConnection += "uid=" + uzytkownik + ";" + "pwd=" + haslo + ";";
+                strConnection.UserID = uzytkownik;
+                strConnection.Password = haslo;
             }
             else
             {
-                strConnection += "Integrated Security=true;";
+                strConnection.IntegratedSecurity = true;
             }
-            strConnection += "Connect Timeout=30";
+            strConnection.ConnectTimeout = 30;
             try
             {
-                sqlConnection = new System.Data.SqlClient.SqlConnection(strConnection);
+                sqlConnection = new System.Data.SqlClient.SqlConnection(strConnection.ConnectionString);
                 sqlConnection.Open();
                 myCommand = new System.Data.SqlClient.SqlCommand();
                 myCommand.Connection = sqlConnection;
@@ -374,7 +385,10 @@ namespace NorriLix {
                     usrID = myReader.GetInt16(myReader.GetOrdinal("uid"));
                     usr = myReader.GetString(myReader.GetOrdinal("name"));
                     myReader.Close();
-                    GetFileSrv(ref desc, ref sSrv_, ref sDir_, ref byIIS_, ref sUNCPath_);
+                    if (!GetFileSrv(ref desc, ref sSrv_, ref sDir_, ref byIIS_, ref sUNCPath_))
+                    {
+                        return false;
+                    }
                 }
                 else
                 {

@@ -26,7 +26,9 @@ namespace NorriLix
         public bool Connect(ref string desc, string server, string database, string user_name, string haslo, Boolean TrustNT)
         {
             // Because kernel is static, this replaces the connection for every instance of the
-            // class.
+            // class; an open one is closed first.
+            if (kernel.connectionState == ConnectionState.Open)
+                kernel.DisConnect();
             kernel = new KernelNET();
             bool ret = kernel.Connect(ref desc, server, database, user_name, haslo,TrustNT);
             if (!ret && kernel.sqlConnection.State == System.Data.ConnectionState.Open)
@@ -44,9 +46,10 @@ namespace NorriLix
 
         public ArchiDMSNET_Class()
         {
-            // kernel is static, so building a new instance discards the connection that existing
-            // instances are using.
-            kernel = new KernelNET();
+            // kernel is static, so a new instance shares the kernel, and its connection, of the
+            // existing ones; only the first instance creates it.
+            if (kernel == null)
+                kernel = new KernelNET();
         }
 
         public string Podmiot
@@ -202,6 +205,7 @@ namespace NorriLix
             // ImageList must be assigned before the control paints, since this read is outside the
             // try.
             Size imageSize = imageList.ImageSize;
+            Brush brush = new SolidBrush(ea.ForeColor);
 
             Rectangle bounds = ea.Bounds;
             try
@@ -214,11 +218,11 @@ namespace NorriLix
                     imageList.Draw(ea.Graphics, bounds.Left, bounds.Top, item.ImageIndex);
                     // Text starts one image width right, e.g. 16 px images put it at bounds.Left +
                     // 16.
-                    ea.Graphics.DrawString(item.Text, ea.Font, new SolidBrush(ea.ForeColor), bounds.Left + imageSize.Width, bounds.Top);
+                    ea.Graphics.DrawString(item.Text, ea.Font, brush, bounds.Left + imageSize.Width, bounds.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(item.Text, ea.Font, new SolidBrush(ea.ForeColor), bounds.Left, bounds.Top);
+                    ea.Graphics.DrawString(item.Text, ea.Font, brush, bounds.Left, bounds.Top);
                 }
 
             }
@@ -226,13 +230,14 @@ namespace NorriLix
             {
                 if (ea.Index != -1)
                 {
-                    ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font, new SolidBrush(ea.ForeColor), bounds.Left, bounds.Top);
+                    ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font, brush, bounds.Left, bounds.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(this.Text, ea.Font, new SolidBrush(ea.ForeColor), bounds.Left, bounds.Top);
+                    ea.Graphics.DrawString(this.Text, ea.Font, brush, bounds.Left, bounds.Top);
                 }
             }
+            brush.Dispose();
             base.OnDrawItem(ea);
         }
     }

@@ -278,7 +278,8 @@ namespace NorriLix
                 }
                 else
                 {
-                    dgbtbx.Value = trvAttribs.SelectedNode.Text;
+                    // A group header is not a value, so it gives "" like no selection.
+                    dgbtbx.Value = GetSelectedValue;
                 }
             }
             else //multiselect
@@ -452,9 +453,8 @@ namespace NorriLix
 
         /// <summary>
         /// Maps node text to dic_ID tag. Only roots and their direct children are scanned. A group
-        /// node itself is never added, only its children. The same text under two groups makes
-        /// Hashtable.Add throw. Without check boxes this holds just the selected node, which can be
-        /// a group.
+        /// node itself is never added, only its children. The same text under two groups is kept
+        /// once. Without check boxes this holds just the selected node, which can be a group.
         /// </summary>
         private Hashtable AddCheckedChildNodes(TreeView tv)
         {
@@ -469,7 +469,7 @@ namespace NorriLix
                     {
                         if (tn.Checked)
                         {
-                            ht.Add(tn.Text, tn.Tag.ToString());
+                            ht[tn.Text] = tn.Tag.ToString();
                         }
                     }
                     else
@@ -478,7 +478,7 @@ namespace NorriLix
                         {
                             if (tn2.Checked)
                             {
-                                ht.Add(tn2.Text, tn2.Tag.ToString());
+                                ht[tn2.Text] = tn2.Tag.ToString();
                             }
                         }
                     }
@@ -502,9 +502,13 @@ namespace NorriLix
             frmSetAttribs_settings.Default.Size = this.Size;
             frmSetAttribs_settings.Default.Save();
 
-            // Cancels the close and hides, so the instance and its size survive for the next use.
-            e.Cancel = true;
-            this.Hide();
+            // A close by the user is cancelled and the form hides, so the instance and its size
+            // survive for the next use; application exit or shutdown closes it.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
 
         /// <summary>

@@ -23,8 +23,8 @@ namespace NorriLix
             
         }
         /// <summary>
-        /// A language whose table is missing gets a one-row table holding defaultDispValue. That
-        /// table only has row 0, so RowIndex must be 0 for those languages. Read-only state is set
+        /// A language whose table is missing gets a table holding defaultDispValue in rows 0 to
+        /// RowIndex, so RowIndex can be read and written for it too. Read-only state is set
         /// here from the current radio value. The assignment at the end fires CheckedChanged only
         /// if that value actually changes.
         /// </summary>
@@ -35,7 +35,9 @@ namespace NorriLix
 
             tableLayoutPanel1.SuspendLayout();
             tableLayoutPanel1.RowStyles.Clear();
-            tableLayoutPanel1.Controls.Clear();
+            // The previous labels and text boxes are disposed, which also removes them.
+            while (tableLayoutPanel1.Controls.Count > 0)
+                tableLayoutPanel1.Controls[0].Dispose();
             tableLayoutPanel1.RowCount = Global.LangTypes.Count;
 
             int i = 0;
@@ -49,10 +51,13 @@ namespace NorriLix
                     dt.Columns.Add(dc);
                     dc = new DataColumn("dispValue", Type.GetType("System.String"));
                     dt.Columns.Add(dc);
-                    DataRow row = dt.NewRow();
-                    row["language_id"] = lang.Language_ID;
-                    row["dispValue"] = defaultDispValue;
-                    dt.Rows.Add(row);
+                    while (dt.Rows.Count <= RowIndex)
+                    {
+                        DataRow row = dt.NewRow();
+                        row["language_id"] = lang.Language_ID;
+                        row["dispValue"] = defaultDispValue;
+                        dt.Rows.Add(row);
+                    }
                     dsAttribs.Tables.Add(dt);
                 }
 

@@ -741,7 +741,12 @@ namespace NorriLix
 			DataTable dt = new DataTable();
 			kernel.EnumImages(ref desc, ref dt);
 
-			if (dt.Rows.Count == 0) return;
+			// Without database images the list still gets the group icon.
+			if (dt.Rows.Count == 0)
+			{
+				icons.Images.Add("grupa", global::ZenriRel.Properties.Resources.grupa);
+				return;
+			}
 
 			// Images from the database are keyed by their ID as a string.
 			for (int i = 0; i < dt.Rows.Count; i++)
@@ -1246,7 +1251,7 @@ namespace NorriLix
 				for (int i = 0; i < LangTypes.Count; i++)
 				{
 					XmlElement tekst = xmlDoc.CreateElement("tekst_" + i);
-					tekst.InnerXml = c.Text;
+					tekst.InnerText = c.Text;
 					wiersz.AppendChild(tekst);
 				}
 
@@ -1255,8 +1260,8 @@ namespace NorriLix
 
 			for (int i = 0, n = c.Controls.Count; i < n; ++i)
 			{
-				// The control named btnGen is not written. Button text has '<' and '>' escaped,
-				// and ReadXml reverses this.
+				// The control named btnGen is not written. Button text has '&', '<' and '>'
+				// escaped, and reading the stored text back reverses this.
 				if (c.Controls[i].GetType().Name.ToLower() == "button" && c.Controls[i].Name != "btnGen")
 				{
 					XmlElement wiersz = xmlDoc.CreateElement("wiersz");
@@ -1268,6 +1273,7 @@ namespace NorriLix
 					{
 						XmlElement tekst = xmlDoc.CreateElement("tekst_" + j);
 						string pom = c.Controls[i].Text;
+						pom = pom.Replace("&", "&amp;");
 						pom = pom.Replace(">", "&gt;");
 						pom = pom.Replace("<", "&lt;");
 						tekst.InnerXml = pom;
@@ -1287,7 +1293,7 @@ namespace NorriLix
 					for (int j = 0; j < LangTypes.Count; ++j)
 					{
 						XmlElement tekst = xmlDoc.CreateElement("tekst_" + j);
-						tekst.InnerXml = c.Controls[i].Text;
+						tekst.InnerText = c.Controls[i].Text;
 						wiersz.AppendChild(tekst);
 					}
 
@@ -1304,7 +1310,7 @@ namespace NorriLix
 					for (int j = 0; j < LangTypes.Count; ++j)
 					{
 						XmlElement tekst = xmlDoc.CreateElement("tekst_" + j);
-						tekst.InnerXml = c.Controls[i].Text;
+						tekst.InnerText = c.Controls[i].Text;
 						wiersz.AppendChild(tekst);
 					}
 
@@ -1321,7 +1327,7 @@ namespace NorriLix
 					for (int j = 0; j < LangTypes.Count; ++j)
 					{
 						XmlElement tekst = xmlDoc.CreateElement("tekst_" + j);
-						tekst.InnerXml = c.Controls[i].Text;
+						tekst.InnerText = c.Controls[i].Text;
 						wiersz.AppendChild(tekst);
 					}
 
@@ -1338,7 +1344,7 @@ namespace NorriLix
 					for (int j = 0; j < LangTypes.Count; ++j)
 					{
 						XmlElement tekst = xmlDoc.CreateElement("tekst_" + j);
-						tekst.InnerXml = c.Controls[i].Text;
+						tekst.InnerText = c.Controls[i].Text;
 						wiersz.AppendChild(tekst);
 					}
 
@@ -1361,7 +1367,7 @@ namespace NorriLix
 							for (int k = 0; k < LangTypes.Count; ++k)
 							{
 								XmlElement tekst = xmlDoc.CreateElement("tekst_" + k);
-								tekst.InnerXml = ((ListView)c.Controls[i]).Columns[j].Text;
+								tekst.InnerText = ((ListView)c.Controls[i]).Columns[j].Text;
 								wiersz.AppendChild(tekst);
 							}
 
@@ -1382,7 +1388,7 @@ namespace NorriLix
 						for (int k = 0; k < LangTypes.Count; ++k)
 						{
 							XmlElement tekst = xmlDoc.CreateElement("tekst_" + k);
-							tekst.InnerXml = ((DataGridView)c.Controls[i]).Columns[ij].HeaderText;
+							tekst.InnerText = ((DataGridView)c.Controls[i]).Columns[ij].HeaderText;
 							wiersz.AppendChild(tekst);
 						}
 
@@ -1402,7 +1408,7 @@ namespace NorriLix
 						for (int j = 0; j < LangTypes.Count; ++j)
 						{
 							XmlElement tekst = xmlDoc.CreateElement("tekst_" + j);
-							tekst.InnerXml = c.Controls[i].Controls[ib].Text;
+							tekst.InnerText = c.Controls[i].Controls[ib].Text;
 							wiersz.AppendChild(tekst);
 						}
 
@@ -1450,13 +1456,13 @@ namespace NorriLix
 				// The text for the current language is preferred, then tekst_0. Rows where both
 				// are empty or missing are left out, so those controls keep their designer text. A
 				// repeated identyfikator throws on Add.
-				if (rw.SelectSingleNode("tekst_" + lang) != null && rw.SelectSingleNode("tekst_" + lang).InnerXml != "")
+				if (rw.SelectSingleNode("tekst_" + lang) != null && rw.SelectSingleNode("tekst_" + lang).InnerText != "")
 				{
-					rowsDict.Add(rw.SelectSingleNode("identyfikator").InnerXml, rw.SelectSingleNode("tekst_" + lang).InnerXml);
+					rowsDict.Add(rw.SelectSingleNode("identyfikator").InnerXml, rw.SelectSingleNode("tekst_" + lang).InnerText);
 				}
-				else if(rw.SelectSingleNode("tekst_0") != null && rw.SelectSingleNode("tekst_0").InnerXml!="")
+				else if(rw.SelectSingleNode("tekst_0") != null && rw.SelectSingleNode("tekst_0").InnerText!="")
 				{
-					rowsDict.Add(rw.SelectSingleNode("identyfikator").InnerXml, rw.SelectSingleNode("tekst_0").InnerXml);
+					rowsDict.Add(rw.SelectSingleNode("identyfikator").InnerXml, rw.SelectSingleNode("tekst_0").InnerText);
 				}
 			}
 

@@ -82,7 +82,7 @@ using System.Data.SqlClient;
             myCommand.Parameters.Add("@CaseName", SqlDbType.VarChar, 255).Value = CaseName;
 
             // TStamp is sent in both directions: the caller's 8-byte row version goes in, and
-            // after execution the parameter holds whatever the procedure writes back.
+            // after a successful call the one the procedure writes back is copied into it.
             SqlParameter param2 = myCommand.Parameters.Add("@TStamp", SqlDbType.Binary, 8);
             param2.Direction = ParameterDirection.InputOutput;
             param2.Value = TStamp;
@@ -104,6 +104,7 @@ using System.Data.SqlClient;
             // wynik is assigned only on success, so after a false return it keeps the caller's
             // previous value.
             wynik = (int)myCommand.Parameters["RETURN_VALUE"].Value;
+            (param2.Value as byte[])?.CopyTo(TStamp, 0);
             return true;
         }
 
@@ -636,6 +637,8 @@ using System.Data.SqlClient;
             myCommand.Parameters.Add("@Path_ID", SqlDbType.Int, 4).Value = Path_ID;
             // Comment is truncated to 255 characters.
             myCommand.Parameters.Add("@Comment", SqlDbType.VarChar, 255).Value = Comment;
+            myCommand.Parameters.Add("@User_ID", SqlDbType.Int, 4).Value = User_ID;
+            myCommand.Parameters.Add("@AppOrign", SqlDbType.VarChar, 1).Value = AppOrign;
 
             try
             {

@@ -34,6 +34,10 @@ CREATE TABLE CXDBRevisions (Object_ID int, Revision varchar(8), Description varc
 CREATE TABLE CMRelations (Object_ID int, Related_ID int);
 CREATE TABLE CXDBProjects (Object_ID int, Name varchar(64), Title varchar(255), Manager_ID int, Status int, StartDate datetime);
 CREATE TABLE CXDBClasses (Class_ID int, Parent_ID int, Name varchar(64), title varchar(255), Language_id int, static bit, Showtype int);
+CREATE VIEW CX_ClassTreeView AS SELECT * FROM CXDBClasses;
+-- case classes with their properties, and who (a user or a group) may create cases in them
+CREATE TABLE CASEClassExtendProp (Class_ID int, IstrObject_ID int, DeadLine int, CreatedBy int, CreatedAt datetime, ModifiedBy int, ModifiedAt datetime, SzabObject_ID int);
+CREATE TABLE VUsersCreateCase (Class_id int, user_id int);
 -- privileges: 1 read, 2 write, 4 delete, 8 approve; an object without its own entry inherits its parent's
 CREATE TABLE CXDBACEs (Object_ID int, User_ID int, Privs int);
 
@@ -44,9 +48,10 @@ CREATE TABLE CXDBNameCounters (Format varchar(100), LastValue int);
 -- opinions, consultations, approval and delivery paths, cases, notifications, reports, print history
 CREATE TABLE CXDBOpinionSessions (Session_ID int, Object_ID int, Status int, CreatedAt datetime);
 CREATE TABLE CXDBConsultRequests (Request_ID int, Object_ID int, User_ID int, RequestedBy int, Deadline datetime, Status int);
+CREATE TABLE CMApprovals (Object_ID int, Revision varchar(8), Version int, Path_ID int, Comment varchar(255), User_ID int, AppOrign varchar(1), ApprovedAt datetime);
 CREATE TABLE CXDBAppPhases (Phase_ID int, Path_ID int, PhaseNo int, Name varchar(64), User_ID int);
 CREATE TABLE CXDBDvrPhases (Phase_ID int, Path_ID int, PhaseNo int, Name varchar(64), User_ID int);
-CREATE TABLE CASECases (Object_ID int, Name varchar(64), Status int, Class_ID int);
+CREATE TABLE CASECases (Object_ID int, Name varchar(64), Status int, Class_ID int, TStamp varbinary(8));
 CREATE TABLE CASEStatusNames (Status int, Language_id int, Name varchar(64));
 CREATE TABLE CXDBPowRodzaj (rodzaj_id int, nazwa varchar(64));
 CREATE TABLE CXDBEmailStuff (Object_ID int, User_ID int, Rodzaj_ID int, Email varchar(128));

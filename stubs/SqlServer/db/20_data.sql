@@ -24,14 +24,15 @@ INSERT INTO CXDBImages VALUES ('101', 'Mapy', x'424d4600000000000000360000002800
 INSERT INTO cxdbDocuments VALUES
   (1001, 'MP-ZOF-401-001', 'Mapa pokładu 401', '\ZOF\Mapy pokładowe', '00', 1, 5, '2024-03-05 10:15:00', 'Mapa wyrobisk pokładu 401', 10, 5),
   (1002, 'MP-BOR-900-001', 'Mapa poziomu 900', '\BOR\Mapy poziomów', '01', 1, 6, '2024-05-20 08:00:00', 'Mapa sytuacyjna poziomu 900', 11, NULL);
-INSERT INTO CXDBAttribs VALUES (213, 'Pokład/Poziom', 2), (208, 'Pokład/Poziom BOR', 2), (300, 'SKALA', 0), (301, 'Rodzaj mapy', 2);
+INSERT INTO CXDBAttribs VALUES (213, 'Pokład/Poziom', 2), (208, 'Pokład/Poziom BOR', 2), (300, 'SKALA', 0), (301, 'Rodzaj mapy', 2), (302, 'Wyrobisko', 2);
 INSERT INTO CXDBDocAttribs VALUES (1001, 213, '401'), (1001, 300, '1:2000'),
   (1002, 208, 'poz. 900'), (1002, 300, '1:1000'), (1002, 301, 'sytuacyjna');
 INSERT INTO CXDBDictEntries VALUES
   (1, 213, '401', 'poklad', 0, 0, 'pokład 401'), (2, 213, '403', 'poklad', 0, 0, 'pokład 403'), (3, 213, '405', 'poklad', 0, 0, 'pokład 405'),
   (4, 213, 'poz. 600', 'poziom', 0, 0, 'poziom 600'), (5, 213, 'poz. 750', 'poziom', 0, 0, 'poziom 750'),
   (6, 208, '510', 'poklad', 0, 0, 'pokład 510'), (7, 208, '512', 'poklad', 0, 0, 'pokład 512'), (8, 208, 'poz. 900', 'poziom', 0, 0, 'poziom 900'),
-  (9, 301, 'sytuacyjna', '', 0, 0, 'mapa sytuacyjna'), (10, 301, 'wysokościowa', '', 0, 0, 'mapa wysokościowa');
+  (9, 301, 'sytuacyjna', '', 0, 0, 'mapa sytuacyjna'), (10, 301, 'wysokościowa', '', 0, 0, 'mapa wysokościowa'),
+  (11, 302, 'W-1', 'chodniki', 0, 0, 'chodnik W-1'), (12, 302, 'W-1', 'sciany', 0, 0, 'ściana W-1'), (13, 302, 'W-2', 'sciany', 0, 0, 'ściana W-2');
 
 INSERT INTO MJZ_DictEntries VALUES ('Ściana 401/1', 'sciany', 'ZOF', '401', 'N'), ('Ściana 401/2', 'sciany', 'ZOF', '401', 'N'),
   ('Ściana 403/1', 'sciany', 'ZOF', '403', 'N'), ('Chodnik B-12', 'chodniki', 'ZOF', '401', 'T'), ('Ściana 510/1', 'sciany', 'BOR', '510', 'N');
@@ -46,7 +47,12 @@ INSERT INTO CMRelations VALUES (1002, 1001);
 INSERT INTO CXDBProjects VALUES (100, 'ZOF', 'Ruch Zofia - dokumentacja mierniczo-geologiczna', 5, 1, '2020-01-01 00:00:00'),
   (200, 'BOR', 'Ruch Borowa - dokumentacja mierniczo-geologiczna', 6, 1, '2021-06-01 00:00:00');
 INSERT INTO CXDBClasses VALUES (10, 0, 'MAPA_POKL', 'Mapa pokładowa', 0, 0, 0), (10, 0, 'MAPA_POKL', 'Seam map', 1, 0, 0),
-  (11, 0, 'MAPA_POZ', 'Mapa poziomu', 0, 0, 0), (11, 0, 'MAPA_POZ', 'Level map', 1, 0, 0);
+  (11, 0, 'MAPA_POZ', 'Mapa poziomu', 0, 0, 0), (11, 0, 'MAPA_POZ', 'Level map', 1, 0, 0),
+  (20, 0, 'PISMA', 'Pisma przychodzące', 0, 0, 0), (20, 0, 'PISMA', 'Incoming letters', 1, 0, 0),
+  (21, 0, 'SKARGI', 'Skargi', 0, 0, 0), (21, 0, 'SKARGI', 'Complaints', 1, 0, 0);
+INSERT INTO CASEClassExtendProp VALUES (20, 0, 14, 5, '2024-01-10 08:00:00', 5, '2024-01-10 08:00:00', 0), (21, 0, 30, 6, '2024-02-01 09:00:00', 6, '2024-02-01 09:00:00', 0);
+-- the surveyors' group may create letters; only anowak complaints
+INSERT INTO VUsersCreateCase VALUES (20, 16390), (21, 6);
 INSERT INTO CXDBACEs VALUES (100, 5, 15), (200, 5, 1), (100, 6, 1), (200, 6, 3), (1002, 6, 11);
 
 INSERT INTO CXDBLoginLog VALUES (5, '2024-06-03 07:12:00', 1), (6, '2024-06-03 07:40:00', 1), (6, '2024-06-04 06:58:00', 0), (5, '2024-06-10 08:05:00', 1);
@@ -61,7 +67,7 @@ INSERT INTO CXDBOpinionSessions VALUES (31, 1001, 1, '2024-04-01 09:00:00'), (32
 INSERT INTO CXDBConsultRequests VALUES (41, 1001, 6, 5, '2024-10-15 00:00:00', 0), (42, 1001, 5, 6, '2024-10-20 00:00:00', 1), (43, 1002, 5, 6, '2024-11-05 00:00:00', 0);
 INSERT INTO CXDBAppPhases VALUES (61, 1, 1, 'Sprawdzenie', 6), (62, 1, 2, 'Zatwierdzenie', 5), (63, 2, 1, 'Zatwierdzenie kierownika', 5);
 INSERT INTO CXDBDvrPhases VALUES (71, 1, 1, 'Dział mierniczy', 5), (72, 1, 2, 'Dział geologiczny', 6), (73, 1, 3, 'Archiwum', 5);
-INSERT INTO CASECases VALUES (3001, 'SPR-PP-01', 1, 20), (3002, 'SPR-PP-02', 3, 20);
+INSERT INTO CASECases VALUES (3001, 'SPR-PP-01', 1, 20, x'00000000000007D1'), (3002, 'SPR-PP-02', 3, 20, x'00000000000007D2');
 INSERT INTO CASEStatusNames VALUES (1, 0, 'Otwarta'), (1, 1, 'Open'), (2, 0, 'Zawieszona'), (2, 1, 'Suspended'), (3, 0, 'Zamknięta'), (3, 1, 'Closed');
 INSERT INTO CXDBPowRodzaj VALUES (1, 'Nowa wersja'), (2, 'Zatwierdzenie'), (3, 'Prośba o opinię');
 INSERT INTO CXDBEmailStuff VALUES (1001, 5, 1, 'j.kowalski@kopalnia.example'), (1001, 6, 2, 'a.nowak@kopalnia.example'), (1002, 6, 1, 'a.nowak@kopalnia.example');
