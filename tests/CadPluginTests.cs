@@ -77,6 +77,11 @@ namespace Tests
         {
             var h = Load();
             Assert.Equal("(\"401\" \"403\" \"405\")", Call(h, "GetAdmsDictionary", "\"ZOF\"", "\"poklad\""));
+            // a session the server refuses, its login dialog cancelled, leaves the dictionaries working
+            var cancel = Run.WhenShown<ZenriRel.frmLogin>(form => ((System.Windows.Forms.Button)Run.Field(form, "btnAnuluj")).PerformClick());
+            Assert.Equal("nil", WithSession(Session("jkowalski", "zle", "1001"), () => Call(h, "GetAdmsSessionData")));
+            cancel.Join();
+            Assert.Equal("(\"401\" \"403\" \"405\")", Call(h, "GetAdmsDictionary", "\"ZOF\"", "\"poklad\""));
             // arguments that are not text are skipped
             Assert.Equal("(\"510\" \"512\")", Call(h, "GetAdmsDictionary", "5", "\"BOR\"", "1.5", "\"poklad\""));
             Assert.Equal("nil", Call(h, "GetAdmsDictionary"));
@@ -95,6 +100,10 @@ namespace Tests
             Assert.Equal("T", L(AcadConvert.Convert(true)));
             Assert.Equal("nil", L(AcadConvert.Convert((object)null)));
             Assert.Equal("(1 2 3)", L(AcadConvert.Convert(new Point3d(1, 2, 3))));
+            // a value held as object keeps its type; one without a type of its own gives its text
+            Assert.Equal(5010, ((TypedValue)AcadConvert.Convert((object)7)).TypeCode);
+            Assert.Equal("(1 2 3)", L(AcadConvert.Convert((object)new Point3d(1, 2, 3))));
+            Assert.Equal("\"12\"", L(AcadConvert.Convert((object)12L)));
             Assert.Equal("(\"a\" 2 (2.5 nil) T)", L(AcadConvert.Convert(new ArrayList { "a", 2, new List<object> { 2.5, false }, true })));
             var d = new SortedList { { "skala", "1:500" }, { "poklady", new[] { "401", "403" } } };
             Assert.Equal("((\"poklady\" \"401\" \"403\") (\"skala\" . \"1:500\"))", L(AcadConvert.Convert(d)));
@@ -113,6 +122,12 @@ namespace Tests
             Run.NoSharedKernel();
             var h = new TeighaHost.Host(Path.Combine(Run.Bin, "AdmsLispTeigha.dll"));
             string Call(string name, params string[] args) => TeighaHost.Host.ToLisp(h.CallLisp(name, args.Select(TeighaHost.Host.Argument).ToArray()));
+            // a session the server refuses, its login dialog cancelled, leaves the dictionaries working
+            var cancel = Run.WhenShown<ZenriRel.frmLogin>(form => ((System.Windows.Forms.Button)Run.Field(form, "btnAnuluj")).PerformClick());
+            using (TeighaHost.Host.Session(db.Address + ";ADMS;jkowalski;zle;0;1001"))
+                Assert.Equal("nil", Call("GetAdmsSessionData"));
+            cancel.Join();
+            Assert.Equal("(\"510\" \"512\")", Call("GetAdmsDictionary", "\"BOR\"", "\"poklad\""));
             using (TeighaHost.Host.Session(db.Address + ";ADMS;jkowalski;Haslo123!;0;1001"))
                 Assert.Equal("(0 \"\" \"jkowalski\" \"jkowalski\" \"401\" \"\" \"1:2000\" \"ADMS\")", Call("GetAdmsSessionData"));
             Assert.Equal("1", Call("GetAdmsConnectionState"));
@@ -124,6 +139,7 @@ namespace Tests
             Assert.Equal("0", Call("AdmsConnectionClose"));
             Assert.Equal("0", Call("GetAdmsConnectionState"));
             Assert.Equal(5010, ((Teigha.DatabaseServices.TypedValue)TeighaConvert.Convert(7)).TypeCode);
+            Assert.Equal(5001, ((Teigha.DatabaseServices.TypedValue)TeighaConvert.Convert((object)2.5)).TypeCode);
             Assert.Equal("((\"k\" . 1))", TeighaHost.Host.ToLisp((Teigha.DatabaseServices.ResultBuffer)TeighaConvert.Convert(new Hashtable { { "k", 1 } })));
         }
     }

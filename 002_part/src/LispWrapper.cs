@@ -24,8 +24,8 @@ public class LispWrapper
     private NorriLix.ArchiDMSNET_Class zenriRel;
 
     /// <summary>
-    /// desc receives any error text from the Dictionaries constructor. The Lisp functions check it
-    /// and return nil while it is non-empty.
+    /// desc receives any error text from the Dictionaries constructor. The dictionary functions
+    /// check it and return nil while it is non-empty; the session functions keep their own errors.
     /// </summary>
     public LispWrapper()
     {
@@ -59,6 +59,7 @@ public class LispWrapper
     [CommandMethod("Test2", CommandFlags.Session)]
     public void Test2()
     {
+        string desc = string.Empty;
         string baseNumer = string.Empty;
         //sprawdzam czy połączony
         if (zenriRel.connectionState != ConnectionState.Open)
@@ -151,6 +152,8 @@ public class LispWrapper
     [LispFunction("GetAdmsSessionData")]
     public ResultBuffer GetAdmsSessionData(ResultBuffer rbArgs)
     {
+        // This call's errors stay in this call, so they never disable the dictionary functions.
+        string desc = string.Empty;
         string admsDocId = string.Empty;
 
         //sprawdzam czy połączony
@@ -619,8 +622,12 @@ public static class ObjectToTypedValue
             AddToRB(rb, (dynamic)enumerable_value);
             return rb;
         }
-        // Any other type without its own overload becomes 'value as string', which is null here.
-        return Convert(value as string);
+        // A value with an overload of its own goes to it; any other type gives its text.
+        if (value is int || value is short || value is double || value is bool || value is Point2d || value is Point3d)
+        {
+            return Convert((dynamic)value);
+        }
+        return Convert(value.ToString());
     }
 
     private static void AddToRB(ResultBuffer rb, object value)
@@ -629,26 +636,26 @@ public static class ObjectToTypedValue
     }
 
     /// <summary>
-    /// Emitted as a dotted pair (Item1 . Item2), closed by ListEnd.
+    /// Emitted as a dotted pair (Item1 . Item2): ListBegin, the items, then DottedPair as its end.
     /// </summary>
     private static void AddToRB(ResultBuffer rb, Tuple<object, object> value)
     {
-        rb.Add(new TypedValue((int)LispDataType.DottedPair));
+        rb.Add(new TypedValue((int)LispDataType.ListBegin));
         AddToRB(rb, value.Item1);
         AddToRB(rb, value.Item2);
-        rb.Add(new TypedValue((int)LispDataType.ListEnd));
+        rb.Add(new TypedValue((int)LispDataType.DottedPair));
     }
 
     /// <summary>
-    /// A key with a non-enumerable value becomes a dotted pair (key . value). An enumerable value
-    /// becomes a list with the key first and its items after it.
+    /// A key with a non-enumerable value becomes a dotted pair (key . value), ended by DottedPair.
+    /// An enumerable value becomes a list with the key first and its items after it.
     /// </summary>
     private static void AddToRB(ResultBuffer rb, DictionaryEntry value)
     {
         IEnumerable enumerable_value = value.Value is string ? null : value.Value as IEnumerable;
         if (enumerable_value == null)
         {
-            rb.Add(new TypedValue((int)LispDataType.DottedPair));
+            rb.Add(new TypedValue((int)LispDataType.ListBegin));
             AddToRB(rb, value.Key);
             AddToRB(rb, value.Value);
         }
@@ -661,7 +668,7 @@ public static class ObjectToTypedValue
                 AddToRB(rb, o);
             }
         }
-        rb.Add(new TypedValue((int)LispDataType.ListEnd));
+        rb.Add(new TypedValue(enumerable_value == null ? (int)LispDataType.DottedPair : (int)LispDataType.ListEnd));
     }
 
     private static void AddToRB(ResultBuffer rb, IDictionary value)

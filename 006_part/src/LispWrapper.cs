@@ -59,6 +59,8 @@ public class LispWrapper
   [Teigha.Runtime.LispFunction("GetAdmsSessionData")]
   public Teigha.DatabaseServices.ResultBuffer GetAdmsSessionData(ResultBuffer rbArgs)
   {
+    // This call's errors stay in this call, so they never disable the dictionary functions.
+    string desc = string.Empty;
     string token = string.Empty;
 
     //sprawdzenie stanu połaczenia z bibliotekami, jesli polacz odczytaj dane sesji z pliku mapowanego w pamieci, i postac danych dostepowych do bazy
@@ -127,8 +129,8 @@ public class LispWrapper
 
     //pobierz informacje o obiekcie dokumentacji po ROWID
     zenriRel.GetDocInfo(ref desc, ref table, rowId);
-    // desc is shared across calls and set by the library; any non-empty text is treated as an
-    // error and returned with code -1.
+    // desc is set by the library; any non-empty text is treated as an error and returned with
+    // code -1.
     if(desc != "") //sprawdzenie czy ok
     {
       return NewResultBuffer(-1, desc);
@@ -276,8 +278,8 @@ public class LispWrapper
       return null;
     }
 
-    // A non-empty desc, including one left by the Dictionaries constructor or an earlier session
-    // call, makes every dictionary function return nil.
+    // A non-empty desc, left by the Dictionaries constructor, makes every dictionary function
+    // return nil.
     if(desc != "")
     {
       return null;
@@ -483,8 +485,10 @@ public static class ObjectToTypedValue
       AddToRB(rb, (dynamic)value);
       return rb;
     }
-    // Any other type without its own overload becomes 'value as string', which is null here.
-    return Convert(value as string);
+    // A value with an overload of its own goes to it; any other type gives its text.
+    if (value is int || value is short || value is double || value is bool || value is Point2d || value is Point3d)
+      return Convert((dynamic)value);
+    return Convert(value.ToString());
   }
   private static void AddToRB(ResultBuffer rb, object value)
   {
@@ -492,19 +496,19 @@ public static class ObjectToTypedValue
   }
   private static void AddToRB(ResultBuffer rb, Tuple<object, object> value)
   {
-    rb.Add(new TypedValue((int)LispDataType.DottedPair));
+    rb.Add(new TypedValue((int)LispDataType.ListBegin));
     AddToRB(rb, value.Item1);
     AddToRB(rb, value.Item2);
-    rb.Add(new TypedValue((int)LispDataType.ListEnd));
+    rb.Add(new TypedValue((int)LispDataType.DottedPair));
   }
   private static void AddToRB(ResultBuffer rb, System.Collections.DictionaryEntry value)
   {
-    // A non-enumerable value gives a dotted pair (key . value); an enumerable value gives a list
-    // (key items...). Both are closed by the shared ListEnd below.
+    // A non-enumerable value gives a dotted pair (key . value), ended by DottedPair; an enumerable
+    // value gives a list (key items...), ended by ListEnd.
     System.Collections.IEnumerable enumerable = value.Value is string ? null : value.Value as System.Collections.IEnumerable;
     if (enumerable == null)
     {
-      rb.Add(new TypedValue((int)LispDataType.DottedPair));
+      rb.Add(new TypedValue((int)LispDataType.ListBegin));
       AddToRB(rb, value.Key);
       AddToRB(rb, value.Value);
     }
@@ -514,7 +518,7 @@ public static class ObjectToTypedValue
       rb.Add(Convert(value.Key));
       foreach(var v in enumerable) AddToRB(rb, v);
     }
-    rb.Add(new TypedValue((int)LispDataType.ListEnd));
+    rb.Add(new TypedValue(enumerable == null ? (int)LispDataType.DottedPair : (int)LispDataType.ListEnd));
   }
   private static void AddToRB(ResultBuffer rb, System.Collections.IDictionary value)
   {

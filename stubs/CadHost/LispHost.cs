@@ -160,36 +160,30 @@ namespace AcadHost
             }
         }
 
-        /// <summary>The result buffer as Lisp prints it; a DottedPair opens a pair (a . b) closed by ListEnd.</summary>
+        /// <summary>The result buffer as Lisp prints it: ListBegin opens a list, ListEnd closes it, and
+        /// DottedPair closes it as a dotted list, (a . b).</summary>
         public static string ToLisp(ResultBuffer rb)
         {
             if (rb == null) return "nil";
-            var sb = new StringBuilder();
-            var open = new Stack<(bool pair, int count)>();
+            var open = new Stack<List<string>>();
+            open.Push(new List<string>());
             foreach (var v in rb)
             {
                 var code = (LispDataType)v.TypeCode;
-                if (code == LispDataType.ListEnd)
+                if (code == LispDataType.ListBegin) { open.Push(new List<string>()); continue; }
+                if ((code == LispDataType.ListEnd || code == LispDataType.DottedPair) && open.Count > 1)
                 {
-                    if (open.Count > 0) open.Pop();
-                    sb.Append(')');
+                    var items = open.Pop();
+                    var text = code == LispDataType.DottedPair && items.Count > 1
+                        ? string.Join(" ", items.Take(items.Count - 1)) + " . " + items[items.Count - 1]
+                        : string.Join(" ", items);
+                    open.Peek().Add("(" + text + ")");
                     continue;
                 }
-                if (open.Count > 0)
-                {
-                    var top = open.Pop();
-                    if (top.count > 0) sb.Append(top.pair && top.count == 1 ? " . " : " ");
-                    open.Push((top.pair, top.count + 1));
-                }
-                else if (sb.Length > 0) sb.Append(' ');
-                if (code == LispDataType.ListBegin || code == LispDataType.DottedPair)
-                {
-                    sb.Append('(');
-                    open.Push((code == LispDataType.DottedPair, 0));
-                }
-                else sb.Append(Atom(v));
+                open.Peek().Add(Atom(v));
             }
-            return sb.ToString();
+            while (open.Count > 1) { var items = open.Pop(); open.Peek().Add("(" + string.Join(" ", items)); }
+            return string.Join(" ", open.Peek());
         }
 
         /// <summary>Usage: plugin.dll NAME [arguments as Lisp literals] [; NAME [arguments] ...] [--session TEXT] [--drawing FILE]</summary>
