@@ -154,16 +154,34 @@ namespace Tests
         }
 
         [Fact]
-        public void MissingRequestFileSavesTheErrorReply()
+        public void MissingRequestFileEmptyAddressAndUnwritableReplyAreReported()
         {
             using (var w = new WorkDir())
             {
                 var typist = TypeLogin("geolog", "Mapy2024");
-                Acad(w, h => h.RunCommand("WSParcele"));
-                typist.Join();
-                var saved = File.ReadAllText(w[@"C:\tortelor\LSP\resppar.xml"]);
-                Assert.StartsWith("Błąd: System.Net.WebException", saved);
-                Assert.Contains("500", saved);
+                string output = Acad(w, h =>
+                {
+                    // no request file: nothing is posted, the error is the reply
+                    h.RunCommand("WSParcele");
+                    typist.Join();
+                    Assert.StartsWith("Błąd: System.IO.FileNotFoundException", File.ReadAllText(w[@"C:\tortelor\LSP\resppar.xml"]));
+                    // the reply's file cannot be written
+                    w.Write(@"C:\tortelor\LSP\reqpokl.xml", Request);
+                    Directory.CreateDirectory(w[@"C:\tortelor\LSP\respokl.xml"]);
+                    h.RunCommand("WSPoklady");
+                });
+                Assert.Contains("[MessageBox: Błąd] Nie udało się zapisać odpowiedzi do pliku C:\\tortelor\\LSP\\respokl.xml.", output);
+                // an address left empty in the registry
+                using (var k = Registry.Users.CreateSubKey(WebServiceFixture.Key)) k.SetValue("URL_PROBY_WS", "");
+                try
+                {
+                    w.Write(@"C:\tortelor\LSP\req.xml", Request);
+                    typist = TypeLogin("geolog", "Mapy2024");
+                    Acad(w, h => h.RunCommand("WSProby"));
+                    typist.Join();
+                    Assert.StartsWith("Błąd: System.UriFormatException", File.ReadAllText(w[@"C:\tortelor\LSP\resp.xml"]));
+                }
+                finally { ws.WriteAddresses(); }
             }
         }
 
@@ -183,6 +201,18 @@ namespace Tests
                     Assert.Contains("[ERR]: Wystąpił błąd podczas ładowania listy adresów - sprawdź konfigurację.", output);
                 }
                 finally { ws.WriteAddresses(); }
+                // loaded at start-up, with no drawing open, it reads the addresses all the same
+                using (var k = Registry.Users.CreateSubKey(WebServiceFixture.Key)) k.SetValue("URL_POKLADY_WS", "http://127.0.0.1:1/nowy");
+                try
+                {
+                    output = Acad(w, h =>
+                    {
+                        Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument = null;
+                        new Host(Path.Combine(Run.Bin, "Connector.dll")).RunCommand("AdresyWS");
+                    });
+                    Assert.Contains("URL_POKLADY_WS: http://127.0.0.1:1/nowy\n", output);
+                }
+                finally { ws.WriteAddresses(); Host.Open(null); }
             }
         }
 
@@ -201,6 +231,17 @@ namespace Tests
                 form.ShowDialog();
                 Assert.Equal("Błąd", form.ReturnValue1);
                 Assert.False(File.Exists(w["resp.xml"]));
+                // the reply keeps its Polish letters
+                w.Write("reqpoz.xml", Request.Replace("ZOF", "Łaziska"));
+                form = new FormProgress("reqpoz", ws.Url("URL_POZIOMY_WS"), "geolog", "Mapy2024", w.Path + "/");
+                form.ShowDialog();
+                Assert.Contains("<zaklad>Łaziska</zaklad>", File.ReadAllText(w["resp.xml"]));
+                // a reply that cannot be saved is no success
+                File.Delete(w["resp.xml"]);
+                Directory.CreateDirectory(w["resp.xml"]);
+                form = new FormProgress("reqpokl", ws.Url("URL_POKLADY_WS"), "geolog", "Mapy2024", w.Path + "/");
+                form.ShowDialog();
+                Assert.Equal("Błąd", form.ReturnValue1);
             }
         }
     }

@@ -71,7 +71,8 @@ namespace Connector
         }
 
         /// <summary>
-        /// "ok" when the service replied, "Błąd" when getResponse returned error text.
+        /// "ok" when the service replied and resp.xml was saved, "Błąd" when getResponse returned
+        /// error text or the reply could not be saved.
         /// </summary>
         public string ReturnValue1 { get; set; }
 
@@ -79,9 +80,23 @@ namespace Connector
         {
             string response;
 
-            HttpWebRequest request = WebRequest.Create(_url) as HttpWebRequest;
+            // An empty or malformed address, or a request file that cannot be read, comes back as
+            // error text; nothing is posted then.
+            HttpWebRequest request;
+            try
+            {
+                request = WebRequest.Create(_url) as HttpWebRequest;
+            }
+            catch (Exception ex)
+            {
+                return "Błąd: " + ex.ToString();
+            }
 
             string req = getXml(_reqName, _path);
+            if (req.StartsWith("Błąd: "))
+            {
+                return req;
+            }
 
             string svcCredentials = "Basic " + Convert.ToBase64String(
                System.Text.ASCIIEncoding.Default.GetBytes(_USER_NAME + ":" + _PASSWORD));
@@ -97,11 +112,12 @@ namespace Connector
 
             try
             {
-                var sw = new StreamWriter(request.GetRequestStream(), System.Text.Encoding.UTF8);
-
-                sw.Write(req);
-                sw.Flush();
-                sw.Close();
+                using (var sw = new StreamWriter(request.GetRequestStream(), System.Text.Encoding.UTF8))
+                {
+                    sw.Write(req);
+                    sw.Flush();
+                    sw.Close();
+                }
 
                 HttpWebResponse _response = request.GetResponse() as HttpWebResponse;
 
@@ -110,6 +126,9 @@ namespace Connector
                 StreamReader reader = new StreamReader(resStream);
 
                 response = reader.ReadToEnd();
+                // Closing the reply hands its connection back for the next request.
+                reader.Close();
+                _response.Close();
             }
             catch (Exception ex)
             {
@@ -142,9 +161,9 @@ namespace Connector
             try
             {
                 // The reply always goes to resp.xml in the given folder, whatever the request
-                // name, so the path must end with a separator. ASCII encoding turns every
-                // non-ASCII character into '?'.
-                System.IO.File.WriteAllText(_path + "resp.xml", _res, System.Text.Encoding.ASCII);
+                // name, so the path must end with a separator. It is written as UTF-8, as the
+                // service sends it.
+                System.IO.File.WriteAllText(_path + "resp.xml", _res);
             }
             catch (Exception)
             {
@@ -166,10 +185,13 @@ namespace Connector
                 exceptionHandler(response);
                 ReturnValue1 = "Błąd";
             }
+            else if (writeToXml(response, path))
+            {
+                ReturnValue1 = "ok";
+            }
             else
             {
-                writeToXml(response, path);
-                ReturnValue1 = "ok";
+                ReturnValue1 = "Błąd";
             }
 
             this.Close();

@@ -217,11 +217,23 @@ namespace Connector
         {
             string response;
 
-            HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
+            // An empty or malformed address comes back as error text, like the failures below.
+            HttpWebRequest request;
+            try
+            {
+                request = WebRequest.Create(url) as HttpWebRequest;
+            }
+            catch (System.Exception ex)
+            {
+                return "Błąd: " + ex.ToString();
+            }
 
-            // A missing or unreadable request file does not stop the call. Its error text is
-            // posted as the body.
+            // A missing or unreadable request file stops the call; its error text is the reply.
             string req = getXml(reqName);
+            if (req.StartsWith("Błąd: "))
+            {
+                return req;
+            }
 
             // The Basic header is built by hand and added below, so the credentials go out with
             // the first request instead of waiting for a server challenge.
@@ -241,11 +253,12 @@ namespace Connector
             // thrown, so callers handle them as ordinary strings.
             try
             {
-                var sw = new StreamWriter(request.GetRequestStream(),Encoding.UTF8);
-                                
-                sw.Write(req);
-                sw.Flush();
-                sw.Close();
+                using (var sw = new StreamWriter(request.GetRequestStream(),Encoding.UTF8))
+                {
+                    sw.Write(req);
+                    sw.Flush();
+                    sw.Close();
+                }
 
                 HttpWebResponse _response = request.GetResponse() as HttpWebResponse;
      
@@ -254,6 +267,9 @@ namespace Connector
                 StreamReader reader = new StreamReader(resStream);
                 
                 response = reader.ReadToEnd();
+                // Closing the reply hands its connection back for the next request.
+                reader.Close();
+                _response.Close();
             }
             catch (WebException ex) //401 
             {
@@ -301,8 +317,8 @@ namespace Connector
         }
 
         /// <summary>
-        /// Overwrites any earlier reply with the same name. Returns false, with no message, when
-        /// the file cannot be written.
+        /// Overwrites any earlier reply with the same name. When the file cannot be written it
+        /// shows why and returns false.
         /// </summary>
         static bool writeToXml(string res, string filename)
         {
@@ -310,8 +326,9 @@ namespace Connector
             {
                 File.WriteAllText(PATH + filename + ".xml",res);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                MessageBox.Show("Nie udało się zapisać odpowiedzi do pliku " + PATH + filename + ".xml.\n" + ex.Message, "Błąd", MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
 
@@ -325,9 +342,11 @@ namespace Connector
 
             string registryKeyPath = "Software\\Syvafen";
 
-            // Needs an open document, because the messages go to its command line.
-            Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
-            ed.WriteMessage("Otwieram klucze rejestru\n");
+            // The messages go to the open document's command line; with no drawing open (a load at
+            // start-up) there is none, and the addresses are read all the same.
+            Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            Editor ed = doc == null ? null : doc.Editor;
+            ed?.WriteMessage("Otwieram klucze rejestru\n");
 
             // Reads from HKEY_USERS\.Default rather than the current user, so every Windows
             // account on the machine sees the same addresses.
@@ -346,11 +365,11 @@ namespace Connector
                 URL_DICT_LIST_WS = subkey.GetValue("URL_DICT_LIST_WS").ToString();
                 URL_PROBY_IMP = subkey.GetValue("URL_PROBY_IMP").ToString();
 
-                ed.WriteMessage("Konfiguracja została wczytana pomyślnie");
+                ed?.WriteMessage("Konfiguracja została wczytana pomyślnie");
             }
             catch (System.Exception)
             {
-                ed.WriteMessage("[ERR]: Wystąpił błąd podczas ładowania listy adresów - sprawdź konfigurację.");
+                ed?.WriteMessage("[ERR]: Wystąpił błąd podczas ładowania listy adresów - sprawdź konfigurację.");
             }
             
             if (subkey != null)

@@ -32,14 +32,6 @@ namespace AcadHost
         public readonly Assembly Plugin;
         readonly Dictionary<Type, object> instances = new Dictionary<Type, object>();
 
-        static Host()
-        {
-            // .NET Framework hands a connection back once a reply has been read to its end; Mono only
-            // when the reply is closed. Without a limit, plug-ins that read replies to the end work
-            // here as they do in the CAD program's own process.
-            System.Net.ServicePointManager.DefaultConnectionLimit = int.MaxValue;
-        }
-
         /// <summary>Loads the plug-in; classes implementing IExtensionApplication are initialized, as on NETLOAD.</summary>
         public Host(string pluginPath)
         {
