@@ -47,14 +47,12 @@ namespace Tests
         }
 
         [Fact]
-        public void MissingTrFolderEndsTheProgramAfterTheTools()
+        public void MissingTrFolderIsReportedAfterTheTools()
         {
             using (var w = new WorkDir())
             {
                 Sources(w);
-                var r = Run.Program("kopiuj1.exe", w.Path);
-                Assert.NotEqual(0, r.Exit);
-                Assert.Contains("DirectoryNotFoundException", r.Output);
+                Assert.Equal(new[] { @"Brak katalogu TR w C:\Tortelor" }, Run.MainClosingMessages("kopiuj1", "kopiuj1.Module1", w.Path));
                 Assert.True(File.Exists(w[@"c:\program files\Tortelor\lsp\triangle.exe"]));
             }
         }
@@ -164,6 +162,13 @@ namespace Tests
                 r = Run.Program("AktualizacjaTortelorKonsola.exe", w.Path);
                 Assert.DoesNotContain("Aktualizacja GstarCAD", r.Output);
                 Assert.Contains("PROBLEM z kopiowaniem acaddoc.lsp do " + @"C:\acad\support1", r.Output);
+
+                // a GstarCAD profile without a search path is reported
+                Registry.CurrentUser.DeleteSubKeyTree(Gstar + @"\G2023\Profiles", false);
+                Set(Gstar + @"\G2023", "Version", "12.0");
+                r = Run.Program("AktualizacjaTortelorKonsola.exe", w.Path);
+                Assert.Equal(0, r.Exit);
+                Assert.Contains(@"PROBLEM z odczytem SRCHPATH z HKEY_CURRENT_USER\Software\HaoChenC\G2023\Profiles\Default\Config", r.Output);
             }
         }
     }

@@ -219,10 +219,17 @@ namespace kopiuj1
             {
                 Interaction.MsgBox("Brak pliku triangle.exe w C:\\Tortelor\\lsp", Microsoft.VisualBasic.MsgBoxStyle.OkOnly);
             }
-            // This runs last and sits outside any try block, so an exception here ends the
-            // program. Every file copied above stays in place. The true flag overwrites files that
-            // already exist under the TR target.
-            My.MyProject.Computer.FileSystem.CopyDirectory("c:\\Tortelor\\TR", "c:\\Program Files\\Tortelor\\TR", true);
+            // This runs last; like the copies above, a failure shows a message. Every file copied
+            // above stays in place. The true flag overwrites files that already exist under the TR
+            // target.
+            try
+            {
+                My.MyProject.Computer.FileSystem.CopyDirectory("c:\\Tortelor\\TR", "c:\\Program Files\\Tortelor\\TR", true);
+            }
+            catch (Exception e)
+            {
+                Interaction.MsgBox("Brak katalogu TR w C:\\Tortelor", Microsoft.VisualBasic.MsgBoxStyle.OkOnly);
+            }
         }
     }
 }

@@ -192,9 +192,14 @@ internal static class Module1
             Console.WriteLine("");
 
             var stringRejestruAC = $@"HKEY_CURRENT_USER\Software\HaoChenC\" + produktHC + @"\Profiles\Default\Config";
-            // SRCHPATH under the Default profile is read. If it is absent, GetValue returns null
-            // and the ToString on the next line throws outside any try.
+            // SRCHPATH under the Default profile is read. If it is absent there is no folder to
+            // copy to, which is reported, and the program ends.
             podkatalogSRGSTAR = My.MyProject.Computer.Registry.GetValue(stringRejestruAC, "SRCHPATH", null);
+            if (podkatalogSRGSTAR == null)
+            {
+                Console.WriteLine($"PROBLEM z odczytem SRCHPATH z {stringRejestruAC}");
+                return;
+            }
             string[] podkatalogINTERIM = podkatalogSRGSTAR.ToString().Split(';');
 
             var podkatalog = podkatalogSRGSTAR.ToString();
