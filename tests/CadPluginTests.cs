@@ -180,7 +180,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WithoutSurfaceOrOutlineOnMpTempNothingChangesSilently()
+        public void WithoutSurfaceOrOutlineOnMpTempNothingChangesAndTheErrorIsShown()
         {
             var output = new StringWriter();
             var old = Console.Out;
@@ -197,7 +197,7 @@ namespace Tests
                 Assert.Empty(Host.CommittedChanges());
             }
             finally { Console.SetOut(old); }
-            Assert.Equal("", output.ToString());
+            Assert.Equal(2, output.ToString().Split(new[] { "\nNie wygładzono powierzchni: " }, StringSplitOptions.None).Length - 1);
         }
     }
 }

@@ -19,9 +19,9 @@ namespace kriging
             // Commit disposes it uncommitted and discards any partial edits.
             using (Transaction tr = Application.DocumentManager.MdiActiveDocument.Database.TransactionManager.StartTransaction())
             {
-                // Every failure is swallowed: no surface on the layer, no outline, an outline that
-                // is not a Polyline, or a kriging error all end the command with no message and no
-                // change.
+                // Every failure, no surface on the layer, no outline, an outline that is not a
+                // Polyline, or a kriging error, ends the command with its message on the command
+                // line and no change.
                 try
                 {
                 Document doc = Application.DocumentManager.MdiActiveDocument;
@@ -98,8 +98,9 @@ namespace kriging
                         SurfaceOperationSmooth krigingob = Origin_TIN.SmoothSurfaceByKriging(methodopts, options);
                 tr.Commit();
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nNie wygładzono powierzchni: " + ex.Message);
                 }
 
 
@@ -160,8 +161,9 @@ namespace kriging
                         SurfaceOperationSmooth krigingob = Origin_TIN.SmoothSurfaceByKriging(methodopts, options);
                 tr.Commit();
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nNie wygładzono powierzchni: " + ex.Message);
                 }
 
 
@@ -224,8 +226,9 @@ namespace kriging
                         SurfaceOperationSmooth krigingob = Origin_TIN.SmoothSurfaceByKriging(methodopts, options);
                 tr.Commit();
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nNie wygładzono powierzchni: " + ex.Message);
                 }
 
 
@@ -288,8 +291,9 @@ namespace kriging
                         SurfaceOperationSmooth krigingob = Origin_TIN.SmoothSurfaceByKriging(methodopts, options);
                 tr.Commit();
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nNie wygładzono powierzchni: " + ex.Message);
                 }
 
 
