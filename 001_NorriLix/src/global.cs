@@ -741,12 +741,6 @@ namespace NorriLix
 			DataTable dt = new DataTable();
 			kernel.EnumImages(ref desc, ref dt);
 
-			// Without database images the list still gets the group icon.
-			if (dt.Rows.Count == 0)
-			{
-				icons.Images.Add("grupa", global::ZenriRel.Properties.Resources.grupa);
-				return;
-			}
 
 			// Images from the database are keyed by their ID as a string.
 			for (int i = 0; i < dt.Rows.Count; i++)
@@ -1260,8 +1254,7 @@ namespace NorriLix
 
 			for (int i = 0, n = c.Controls.Count; i < n; ++i)
 			{
-				// The control named btnGen is not written. Button text has '&', '<' and '>'
-				// escaped, and reading the stored text back reverses this.
+				// The control named btnGen is not written.
 				if (c.Controls[i].GetType().Name.ToLower() == "button" && c.Controls[i].Name != "btnGen")
 				{
 					XmlElement wiersz = xmlDoc.CreateElement("wiersz");
@@ -1272,11 +1265,7 @@ namespace NorriLix
 					for (int j = 0; j < LangTypes.Count; j++)
 					{
 						XmlElement tekst = xmlDoc.CreateElement("tekst_" + j);
-						string pom = c.Controls[i].Text;
-						pom = pom.Replace("&", "&amp;");
-						pom = pom.Replace(">", "&gt;");
-						pom = pom.Replace("<", "&lt;");
-						tekst.InnerXml = pom;
+						tekst.InnerText = c.Controls[i].Text;
 						wiersz.AppendChild(tekst);
 					}
 
@@ -1484,10 +1473,7 @@ namespace NorriLix
 			{
 				if (c.Controls[i].GetType().Name.ToLower() == "button" && rowsDict.ContainsKey(c.Controls[i].Name))
 				{
-					string pom = rowsDict[c.Controls[i].Name];
-					pom = pom.Replace("&lt;", "<");
-					pom = pom.Replace("&gt;", ">");
-					c.Controls[i].Text = pom;
+					c.Controls[i].Text = rowsDict[c.Controls[i].Name];
 				}
 
 				if (c.Controls[i].GetType().Name.ToLower() == "label" && rowsDict.ContainsKey(c.Controls[i].Name))
